@@ -1,0 +1,96 @@
+using AppBussinessEntities.Model;
+using AppHelper;
+using BusinessLogicLayer;
+using MvvmCross;
+using Playground.Core.Models;
+using System;
+using System.Linq;
+using System.Threading.Tasks;
+using System.Web;
+
+namespace VelreRen.Core.ViewModels
+{
+    /// <summary>
+    /// Shows a web page for a menu item, reads LinkedIn tokens from redirect URLs and opens job
+    /// details from job links.
+    /// </summary>
+    public class WebBrowserViewModel : BaseParamViewModel<MenuModel>
+    {
+        #region Logical Objects
+        private readonly ServiceManager serviceManager;
+        #endregion
+
+        #region Properties
+        MenuModel navigatedMenu;
+        public MenuModel NavigatedMenu
+        {
+            get { return navigatedMenu; }
+            set
+            {
+                navigatedMenu = value;
+                RaisePropertyChanged(() => NavigatedMenu);
+            }
+        }
+        #endregion
+
+        #region Constructor
+
+        public WebBrowserViewModel()
+        {
+            serviceManager = Mvx.IoCProvider.Resolve<BusinessLogicLayer.ServiceManager>();
+
+        }
+
+        #endregion
+
+        #region Action Methods
+
+        public override void Prepare(MenuModel parameter)
+        {
+            // The parameter must not be null, because the title is read from it.
+            NavigatedMenu = parameter;
+            PageTitle = NavigatedMenu.Title;
+        }
+
+        /// <summary>
+        /// Reads oauth_token and oauth_verifier from the URL. Any exception makes this return an
+        /// empty string instead of throwing.
+        /// </summary>
+        public string LinkedinProfile(string url)
+        {
+            string profileUrl = string.Empty;
+            try
+            {
+                var info = UtilityMethods.DecodeQueryParameters(new Uri(url));
+                string token = info["oauth_token"];
+                string verifier = info["oauth_verifier"];
+                profileUrl = ServicesConfigurations.LinkedinProfile(token, verifier);
+            }
+            catch (Exception)
+            {
+            }
+            return profileUrl;
+        }
+
+        public async Task NavigateToJobDetails(string url)
+        {
+            // Replacing '#' with '&' lets values after the fragment marker parse as query
+            // parameters. For example, "...?a=1#jobid=42" becomes "...?a=1&jobid=42".
+            var jobModelData = new Uri(url.Replace("#", "&"));
+            var jobId = HttpUtility.ParseQueryString(jobModelData.Query).Get("jobid");
+            // The argument is true only when the current language differs from the language of the
+            // last fetch.
+            var result = await serviceManager.GetJobList(!(ApplicationLanguage.CurrentLanguage == SharedData.LastFetchAPILanguage));
+            if (result != null)
+            {
+                // Takes the first job whose ContestNumber equals the jobid value.
+                var jobItem = result.FirstOrDefault(x => x.ContestNumber == jobId);
+                await NavigationServices.Navigate<JobDetailViewModel,RequisitionItem>(jobItem);
+            }
+
+
+        }
+
+        #endregion
+    }
+}

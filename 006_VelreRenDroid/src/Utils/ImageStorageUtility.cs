@@ -1,0 +1,10 @@
+using Android.Content;
+namespace VelreRen.Droid.Utils
+{
+    public  class ImageStorageUtility
+    {
+        public ImageStorageUtility()
+        {
+        }
+    }
+}

@@ -1,0 +1,64 @@
+using Android.App;
+using Android.Content;
+using Android.Content.PM;
+using Android.OS;
+using Android.Runtime;
+using Android.Support.V7.Widget;
+using Android.Views;
+using Android.Widget;
+using Android.Support.V7.App;
+using VelreRen.Core.ViewModels;
+using MvvmCross.Platforms.Android.Presenters.Attributes;
+using Android.Webkit;
+
+namespace VelreRen.Droid.Views.Fragments
+{
+    [MvxFragmentPresentation(typeof(TabsRootViewModel), Resource.Id.frameContainer, true, 2130771989, 2130771993, 2130771990, 2130771994)]
+    [Register("DepartmentDetailView")]
+    public class DepartmentDetailView : BaseFragment<DepartmentDetailViewModel>
+    {
+        protected override int FragmentId => Resource.Layout.fragment_department_detail;
+
+        public override void OnCreate(Bundle savedInstanceState)
+        {
+            base.OnCreate(savedInstanceState);
+        }
+
+        public override View OnCreateView(LayoutInflater inflater, ViewGroup container, Bundle savedInstanceState)
+        {
+            ShowBackButton = true;
+            var view = base.OnCreateView(inflater, container, savedInstanceState);
+
+            var tvDepartmentName = view.FindViewById<TextView>(Resource.Id.tvDepartmentName);
+            var wvDepartmentDesc = view.FindViewById<WebView>(Resource.Id.wvDepartmentDesc);
+
+            // The language choice selects both fields together: the Arabic name and description
+            // when IsRTL is set.
+            if (ViewModel.ApplicationLanguage.IsRTL)
+            {
+                // LoadData treats the HTML as a data URL, so an unencoded '#' or '%' in the
+                // description can cut the page short.
+                wvDepartmentDesc.LoadData(ViewModel.DepartmentItem.EmployerDescArabic, "text/html", "UTF-8");
+                tvDepartmentName.Text = ViewModel.DepartmentItem.EmployerNameArabic;
+            }
+            else
+            {
+                wvDepartmentDesc.LoadData(ViewModel.DepartmentItem.EmployerDesc, "text/html", "UTF-8");
+                tvDepartmentName.Text = ViewModel.DepartmentItem.EmployerName;
+            }
+
+            var btnCareers = view.FindViewById<Button>(Resource.Id.btnCareers);
+            // Only the background reflects IsCareersButtonEnabled. This method does not change
+            // whether the button is enabled.
+            if (ViewModel.IsCareersButtonEnabled)
+            {
+                btnCareers.SetBackgroundResource(2131099694);
+            }
+            else
+            {
+                btnCareers.SetBackgroundResource(2131099715);
+            }
+            return view;
+        }
+    }
+}
