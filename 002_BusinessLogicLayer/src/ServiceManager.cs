@@ -47,7 +47,7 @@ namespace BusinessLogicLayer
                 try
                 {
                     List<RequisitionItem> jsonResponseObject = new List<RequisitionItem>();
-                    var featureResponse = await serviceManager.GetServiceResponse(RequestType.Jobs);
+                    var featureResponse = await serviceManager.GetServiceResponse(RequestType.requisitions);
                     if (!string.IsNullOrEmpty(featureResponse))
                     {
                         var response = JsonConvert.DeserializeObject<RequisitionResponse>(featureResponse);
@@ -90,7 +90,7 @@ namespace BusinessLogicLayer
                 try
                 {
                     List<RequisitionField> jsonResponseObject = new List<RequisitionField>();
-                    var featureResponse = await serviceManager.GetServiceResponse(RequestType.Organizations);
+                    var featureResponse = await serviceManager.GetServiceResponse(RequestType.organizations);
                     if (!string.IsNullOrEmpty(featureResponse))
                     {
                         var response = JsonConvert.DeserializeObject<OrganizationsResponse>(featureResponse);
@@ -124,7 +124,7 @@ namespace BusinessLogicLayer
                 try
                 {
                     List<RequisitionField> jsonResponseObject = new List<RequisitionField>();
-                    var featureResponse = await serviceManager.GetServiceResponse(RequestType.Fields);
+                    var featureResponse = await serviceManager.GetServiceResponse(RequestType.jobfields);
                     if (!string.IsNullOrEmpty(featureResponse))
                     {
                         // Field data is read through OrganizationsResponse, so the fields endpoint

@@ -17,12 +17,23 @@ namespace DataAccessLayer
 
         public string BuildMode { get; set; }
         public string Lang { get; set; }
+
+        /// <summary>
+        /// The environment variable PORTAL_API_URL, when set, takes the place of the scheme and
+        /// host of an API address; unset, the address stands as the constants give it.
+        /// </summary>
+        static string ApiAddress(string url)
+        {
+            string portalApiUrl = Environment.GetEnvironmentVariable("PORTAL_API_URL");
+            return string.IsNullOrEmpty(portalApiUrl) ? url : portalApiUrl.TrimEnd('/') + url.Substring(url.IndexOf('/', url.IndexOf("://") + 3));
+        }
+
         string BaseServiceUrl
         {
             get
             {
                 // Both branches return the production OAuth base, so BuildMode has no effect here.
-                return (string.IsNullOrEmpty(this.BuildMode) || this.BuildMode == "QA") ? ConfigurationsConstant.BaseOAuthProductionUrl : ConfigurationsConstant.BaseOAuthProductionUrl;
+                return ApiAddress((string.IsNullOrEmpty(this.BuildMode) || this.BuildMode == "QA") ? ConfigurationsConstant.BaseOAuthProductionUrl : ConfigurationsConstant.BaseOAuthProductionUrl);
             }
         }
 
@@ -39,7 +50,7 @@ namespace DataAccessLayer
             get
             {
                 // Both branches return the same account base, whatever BuildMode is.
-                return (string.IsNullOrEmpty(this.BuildMode) || this.BuildMode == "QA") ? ConfigurationsConstant.BaseAccountProductionUrl : ConfigurationsConstant.BaseAccountProductionUrl;
+                return ApiAddress((string.IsNullOrEmpty(this.BuildMode) || this.BuildMode == "QA") ? ConfigurationsConstant.BaseAccountProductionUrl : ConfigurationsConstant.BaseAccountProductionUrl);
             }
         }
 
@@ -47,7 +58,7 @@ namespace DataAccessLayer
         {
             get
             {
-                return (!string.IsNullOrEmpty(this.BuildMode) && this.BuildMode != "QA") ? ConfigurationsConstant.BaseSharepointListProductionUrl : ConfigurationsConstant.BaseSharepointListQAUrl;
+                return ApiAddress((!string.IsNullOrEmpty(this.BuildMode) && this.BuildMode != "QA") ? ConfigurationsConstant.BaseSharepointListProductionUrl : ConfigurationsConstant.BaseSharepointListQAUrl);
             }
         }
 

@@ -13,7 +13,8 @@ namespace HttpClientHandler
     public enum AuthorizationType
     {
         Basic,
-        OAuth
+        OAuth,
+        NTLM
     }
     public enum HttpRequestType
     {

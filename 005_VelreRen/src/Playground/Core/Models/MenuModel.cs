@@ -36,19 +36,19 @@ namespace Playground.Core.Models
             switch (MainCategoriesType)
             {
                 case MainCategoriesType.FeaturedJobs:
-                    requisitionFilter.OnlyFeaturedJob = CodeTypeStatus.Active;
+                    requisitionFilter.OnlyFeaturedJob = CodeTypeStatus.Yes;
                     break;
 
                 case MainCategoriesType.FreshGraduates:
-                    requisitionFilter.Filter = CodeTypeStatus.Fresh;
+                    requisitionFilter.Filter = CodeTypeStatus.FreshGraduates;
                     break;
 
                 case MainCategoriesType.HotJobs:
-                    requisitionFilter.Filter = CodeTypeStatus.HotJobs;
+                    requisitionFilter.Filter = CodeTypeStatus.UrgentJob;
                     break;
 
                 case MainCategoriesType.PeopleofDetermination:
-                    requisitionFilter.ForPeopleOfDetermination = CodeTypeStatus.Active;
+                    requisitionFilter.ForPeopleOfDetermination = CodeTypeStatus.Yes;
                     break;
 
                 case MainCategoriesType.Scholarships:
@@ -56,15 +56,15 @@ namespace Playground.Core.Models
                     break;
 
                 case MainCategoriesType.Skilled:
-                    requisitionFilter.Filter = CodeTypeStatus.Skilled;
+                    requisitionFilter.Filter = CodeTypeStatus.Experienced;
                     break;
 
                 case MainCategoriesType.UAENationals:
-                    requisitionFilter.Filter = CodeTypeStatus.Nationals;
+                    requisitionFilter.Filter = CodeTypeStatus.UAENationality;
                     break;
 
                 case MainCategoriesType.Volunteers:
-                    requisitionFilter.Filter = CodeTypeStatus.Volunteers;
+                    requisitionFilter.Filter = CodeTypeStatus.Volunteer;
                     break;
 
                 // Number holds a comma-separated list of field ids; a null Number throws here, and
@@ -108,7 +108,7 @@ namespace Playground.Core.Models
                     break;
 
                 default:
-                    requisitionFilter.Filter = CodeTypeStatus.All;
+                    requisitionFilter.Filter = CodeTypeStatus.AllJobs;
                     break;
             }
 

@@ -127,37 +127,37 @@ namespace VelreRen.Core.ViewModels
                 case FilterPropertyType.Organization:
                     AppHelper.SharedData.FilterRequisition.Organization = selectedRecord;
                     break;
-                case FilterPropertyType.Job_field:
+                case FilterPropertyType.JobField:
                     AppHelper.SharedData.FilterRequisition.JobField = selectedRecord;
                     break;
-                case FilterPropertyType.Education_Level:
+                case FilterPropertyType.EducationLevel:
                     AppHelper.SharedData.FilterRequisition.EducationLevel = selectedRecord;
                     break;
-                case FilterPropertyType.Job_Type:
+                case FilterPropertyType.JobType:
                     AppHelper.SharedData.FilterRequisition.JobType = selectedRecord;
                     break;
-                case FilterPropertyType.Job_Schedule:
+                case FilterPropertyType.JobSchedule:
                     AppHelper.SharedData.FilterRequisition.JobSchedule = selectedRecord;
                     break;
                 case FilterPropertyType.Salary:
                     AppHelper.SharedData.FilterRequisition.Salary = selectedRecord;
                     break;
-                case FilterPropertyType.Employee_Status:
+                case FilterPropertyType.EmployeeStatus:
                     AppHelper.SharedData.FilterRequisition.EmployeeStatus = selectedRecord;
                     break;
-                case FilterPropertyType.Job_Level:
+                case FilterPropertyType.JobLevel:
                     AppHelper.SharedData.FilterRequisition.JobLevel = selectedRecord;
                     break;
-                case FilterPropertyType.Required_Nationality:
+                case FilterPropertyType.RequiredNationality:
                     AppHelper.SharedData.FilterRequisition.RequiredNationality = selectedRecord;
                     break;
-                case FilterPropertyType.Special_needs:
+                case FilterPropertyType.SpecialNeeds:
                     AppHelper.SharedData.FilterRequisition.SpecialNeeds = selectedRecord;
                     break;
-                case FilterPropertyType.Featured_Jobs:
+                case FilterPropertyType.FeaturedJobs:
                     AppHelper.SharedData.FilterRequisition.FeaturedJobs = selectedRecord;
                     break;
-                case FilterPropertyType.Hot_Job:
+                case FilterPropertyType.HotJobs:
                     AppHelper.SharedData.FilterRequisition.HotsJobs = selectedRecord;
                     break;
                 default:
@@ -262,19 +262,19 @@ namespace VelreRen.Core.ViewModels
                     var reqOrganizations = AppHelper.SharedData.CurrentRequisitionList.Select(x => x.Organization).GroupBy(p => p.Title);
                     filteredValuesTemplate = Convert(reqOrganizations, AppHelper.SharedData.FilterRequisition.Organization);
                     break;
-                case FilterPropertyType.Job_field:
+                case FilterPropertyType.JobField:
                     var reqJobField = AppHelper.SharedData.CurrentRequisitionList.Select(x => x.JobField).GroupBy(p => p.Title);
                     filteredValuesTemplate = Convert(reqJobField, AppHelper.SharedData.FilterRequisition.JobField);
                     break;
-                case FilterPropertyType.Education_Level:
+                case FilterPropertyType.EducationLevel:
                     var reqEducationLevel = AppHelper.SharedData.CurrentRequisitionList.Select(x => x.EducationLevel).GroupBy(p => p.Title);
                     filteredValuesTemplate = Convert(reqEducationLevel, AppHelper.SharedData.FilterRequisition.EducationLevel);
                     break;
-                case FilterPropertyType.Job_Type:
+                case FilterPropertyType.JobType:
                     var reqJobType = AppHelper.SharedData.CurrentRequisitionList.Select(x => x.JobType).GroupBy(p => p.Title);
                     filteredValuesTemplate = Convert(reqJobType, AppHelper.SharedData.FilterRequisition.JobType);
                     break;
-                case FilterPropertyType.Job_Schedule:
+                case FilterPropertyType.JobSchedule:
                     var reqJobSchedule = AppHelper.SharedData.CurrentRequisitionList.Select(x => x.JobSchedule).GroupBy(p => p.Title);
                     filteredValuesTemplate = Convert(reqJobSchedule, AppHelper.SharedData.FilterRequisition.JobSchedule);
                     break;
@@ -282,27 +282,27 @@ namespace VelreRen.Core.ViewModels
                     var reqSalary = AppHelper.SharedData.CurrentRequisitionList.Select(x => x.Salary).GroupBy(p => p.Title);
                     filteredValuesTemplate = Convert(reqSalary, AppHelper.SharedData.FilterRequisition.Salary);
                     break;
-                case FilterPropertyType.Employee_Status:
+                case FilterPropertyType.EmployeeStatus:
                     var reqEmployeeStatus = AppHelper.SharedData.CurrentRequisitionList.Select(x => x.EmployeeStatus).GroupBy(p => p.Title);
                     filteredValuesTemplate = Convert(reqEmployeeStatus, AppHelper.SharedData.FilterRequisition.EmployeeStatus);
                     break;
-                case FilterPropertyType.Job_Level:
+                case FilterPropertyType.JobLevel:
                     var reqJobLevel = AppHelper.SharedData.CurrentRequisitionList.Select(x => x.JobLevel).GroupBy(p => p.Title);
                     filteredValuesTemplate = Convert(reqJobLevel, AppHelper.SharedData.FilterRequisition.JobLevel);
                     break;
-                case FilterPropertyType.Required_Nationality:
+                case FilterPropertyType.RequiredNationality:
                     var reqReqNationality = AppHelper.SharedData.CurrentRequisitionList.Select(x => x.RequiredNationality).GroupBy(p => p.Title);
                     filteredValuesTemplate = Convert(reqReqNationality, AppHelper.SharedData.FilterRequisition.RequiredNationality);
                     break;
-                case FilterPropertyType.Special_needs:
+                case FilterPropertyType.SpecialNeeds:
                     var reqSpecialNeeds = AppHelper.SharedData.CurrentRequisitionList.Select(x => x.SpecialNeeds).GroupBy(p => p.Title);
                     filteredValuesTemplate = Convert(reqSpecialNeeds, AppHelper.SharedData.FilterRequisition.SpecialNeeds);
                     break;
-                case FilterPropertyType.Featured_Jobs:
+                case FilterPropertyType.FeaturedJobs:
                     var reqFeaturedJobs = AppHelper.SharedData.CurrentRequisitionList.Select(x => x.FeaturedJobs).GroupBy(p => p.Title);
                     filteredValuesTemplate = Convert(reqFeaturedJobs, AppHelper.SharedData.FilterRequisition.FeaturedJobs);
                     break;
-                case FilterPropertyType.Hot_Job:
+                case FilterPropertyType.HotJobs:
                     filteredValuesTemplate = HotJobConvert(AppHelper.SharedData.CurrentRequisitionList, AppHelper.SharedData.FilterRequisition.HotsJobs);
                     break;
                 default:

@@ -15,6 +15,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
 using VelreRen.Core.Models;
+using ServiceManager = BusinessLogicLayer.ServiceManager;
 
 namespace VelreRen.Core.ViewModels
 {
@@ -218,7 +219,7 @@ namespace VelreRen.Core.ViewModels
                 {
                     var selectedValue = await MessageDialog.ShowAppDialog(this["LanguageSettings"], this["AlertTitle"], this["NoAction"], this["YesAction"], false);
                     // The language only changes when the user confirms with the Yes button.
-                    if (selectedValue == DialogButton.Ok)
+                    if (selectedValue == DialogButton.DialogButton2)
                     {
                         ApplicationLanguage.ChangeLanguage();
                         // Opens the tab root again only when the platform closed the current

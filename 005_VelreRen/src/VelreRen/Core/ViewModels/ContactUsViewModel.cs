@@ -7,6 +7,9 @@ using System.Collections.Generic;
 using MvvmCross.Plugins.Core;
 using BusinessLogicLayer;
 using MvvmCross;
+using Newtonsoft.Json;
+using System.IO;
+using System.Linq;
 
 namespace VelreRen.Core.ViewModels
 {
@@ -24,6 +27,10 @@ namespace VelreRen.Core.ViewModels
             // that was active when the screen was created.
             Description = this["CONTACT_US_DESCRIPTION"];
             PageTitle = this["ContactUs"];
+            using (var reader = new StreamReader(GetType().Assembly.GetManifestResourceStream("VelreRen.Core.Data.ContactUs.json")))
+            {
+                ContactUsList = JsonConvert.DeserializeObject<List<ContactUsItem>>(reader.ReadToEnd()).OrderBy(x => x.sort).ToList();
+            }
         }
 
         #region NavigationMethods

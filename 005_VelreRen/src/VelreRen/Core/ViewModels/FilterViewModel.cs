@@ -36,9 +36,9 @@ namespace VelreRen.Core.ViewModels
         {
             switch (type)
             {
-                case SortbyType.JobTitleAZ:
+                case SortbyType.JobTitle:
                     return this["JobTitle"];
-                case SortbyType.RelevanceTotalView:
+                case SortbyType.Relavancy:
                     return this["Relevancy"];
                 case SortbyType.PostingDate:
                     return this["PostingDate"];
@@ -115,11 +115,11 @@ namespace VelreRen.Core.ViewModels
                 }
                 else if (SelectedSortedBy == SortedByList[1])
                 {
-                    AppHelper.SharedData.FilterRequisition.SortbyType = SortbyType.RelevanceTotalView;
+                    AppHelper.SharedData.FilterRequisition.SortbyType = SortbyType.Relavancy;
                 }
                 else if (SelectedSortedBy == SortedByList[2])
                 {
-                    AppHelper.SharedData.FilterRequisition.SortbyType = SortbyType.JobTitleAZ;
+                    AppHelper.SharedData.FilterRequisition.SortbyType = SortbyType.JobTitle;
                 }
             }
         }
@@ -187,7 +187,7 @@ namespace VelreRen.Core.ViewModels
                     operation.PropertyName = FilterPropertyType.Organization;
                     break;
                 case "JobField":
-                    operation.PropertyName = FilterPropertyType.JobfiledIdea;
+                    operation.PropertyName = FilterPropertyType.JobField;
                     break;
                 case "EducationLevel":
                     operation.PropertyName = FilterPropertyType.EducationLevel;
@@ -217,7 +217,7 @@ namespace VelreRen.Core.ViewModels
                     operation.PropertyName = FilterPropertyType.FeaturedJobs;
                     break;
                 case "HotJobs":
-                    operation.PropertyName = FilterPropertyType.HotsJobs;
+                    operation.PropertyName = FilterPropertyType.HotJobs;
                     break;
             }
             await NavigationServices.Navigate<AdvancePickerViewModel, AdvancePickerParam>(operation);

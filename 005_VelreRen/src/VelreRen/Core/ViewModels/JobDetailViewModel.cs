@@ -10,6 +10,7 @@ using MvvmCross;
 using MvvmCross.Commands;
 using MvvmCross.ViewModels;
 using Playground.Core.Models;
+using ServiceManager = BusinessLogicLayer.ServiceManager;
 
 
 namespace VelreRen.Core.ViewModels

@@ -234,25 +234,25 @@ namespace VelreRen.Core.ViewModels
         /// </summary>
         private List<RequisitionItem> GetOrderJobList(List<RequisitionItem> items)
         {
-            if(AppHelper.SharedData.FilterRequisition.SortbyType == SortbyType.PostedDate && 
-               AppHelper.SharedData.FilterRequisition.OrderByType == OrderByType.Desc)
+            if(AppHelper.SharedData.FilterRequisition.SortbyType == SortbyType.PostingDate && 
+               AppHelper.SharedData.FilterRequisition.OrderByType == OrderByType.Descending)
             {
                 // OrderByDescending is a stable sort, so items keep their date or title order
                 // within the hot group and within the non-hot group.
                 items = items.OrderByDescending(x => x.OpenDate).ToList().OrderByDescending(x => x.HotJob).ToList();
             }
-            else if(AppHelper.SharedData.FilterRequisition.SortbyType == SortbyType.PostedDate &&
-                    AppHelper.SharedData.FilterRequisition.OrderByType == OrderByType.Asc)
+            else if(AppHelper.SharedData.FilterRequisition.SortbyType == SortbyType.PostingDate &&
+                    AppHelper.SharedData.FilterRequisition.OrderByType == OrderByType.Ascending)
             {
                 items = items.OrderBy(x => x.OpenDate).ToList().OrderByDescending(x => x.HotJob).ToList();
             }
-            else if(AppHelper.SharedData.FilterRequisition.SortbyType == SortbyType.Alphabetical &&
-                    AppHelper.SharedData.FilterRequisition.OrderByType == OrderByType.Asc)
+            else if(AppHelper.SharedData.FilterRequisition.SortbyType == SortbyType.JobTitle &&
+                    AppHelper.SharedData.FilterRequisition.OrderByType == OrderByType.Ascending)
             {
                 items = items.OrderBy(x => x.Title).ToList().OrderByDescending(x => x.HotJob).ToList();
             }
-            else if (AppHelper.SharedData.FilterRequisition.SortbyType == SortbyType.Alphabetical &&
-                    AppHelper.SharedData.FilterRequisition.OrderByType == OrderByType.Desc)
+            else if (AppHelper.SharedData.FilterRequisition.SortbyType == SortbyType.JobTitle &&
+                    AppHelper.SharedData.FilterRequisition.OrderByType == OrderByType.Descending)
             {
                 items = items.OrderByDescending(x => x.Title).ToList().OrderByDescending(x => x.HotJob).ToList();
             }

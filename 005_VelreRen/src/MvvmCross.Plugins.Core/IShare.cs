@@ -1,0 +1,7 @@
+namespace MvvmCross.Plugins.Core
+{
+    public interface IShare
+    {
+        void ShareContext(string title, string message, string url);
+    }
+}

@@ -1,0 +1,144 @@
+// Stand-in for MvvmCross 6 (MvvmCross.ViewModels, MvvmCross.Core): view models, their lifecycle,
+// property change notification, observable collections and the application with its start.
+using System;
+using System.Collections.Generic;
+using System.Collections.ObjectModel;
+using System.Collections.Specialized;
+using System.ComponentModel;
+using System.Linq;
+using System.Linq.Expressions;
+using System.Reflection;
+using System.Threading.Tasks;
+using MvvmCross.IoC;
+using MvvmCross.Navigation;
+
+namespace MvvmCross.ViewModels
+{
+    public abstract class MvxNotifyPropertyChanged : INotifyPropertyChanged
+    {
+        public event PropertyChangedEventHandler PropertyChanged;
+
+        public void RaisePropertyChanged<T>(Expression<Func<T>> property)
+        {
+            var body = property.Body is UnaryExpression unary ? unary.Operand : property.Body;
+            RaisePropertyChanged(((MemberExpression)body).Member.Name);
+        }
+
+        public void RaisePropertyChanged(string propertyName) =>
+            PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(propertyName));
+
+        public void RaiseAllPropertiesChanged() => RaisePropertyChanged(string.Empty);
+    }
+
+    public interface IMvxBundle
+    {
+        IDictionary<string, string> Data { get; }
+    }
+
+    public class MvxBundle : IMvxBundle
+    {
+        public IDictionary<string, string> Data { get; } = new Dictionary<string, string>();
+    }
+
+    public interface IMvxViewModel
+    {
+        void Start();
+        void Prepare();
+        Task Initialize();
+        void ViewCreated();
+        void ViewAppearing();
+        void ViewAppeared();
+        void ViewDisappearing();
+        void ViewDisappeared();
+        void ViewDestroy(bool viewFinishing = true);
+        void SaveState(IMvxBundle state);
+        void ReloadState(IMvxBundle state);
+    }
+
+    public interface IMvxViewModel<TParameter> : IMvxViewModel
+    {
+        void Prepare(TParameter parameter);
+    }
+
+    public abstract class MvxViewModel : MvxNotifyPropertyChanged, IMvxViewModel
+    {
+        public virtual void Start() { }
+        public virtual void Prepare() { }
+        public virtual Task Initialize() => Task.CompletedTask;
+        public virtual void ViewCreated() { }
+        public virtual void ViewAppearing() { }
+        public virtual void ViewAppeared() { }
+        public virtual void ViewDisappearing() { }
+        public virtual void ViewDisappeared() { }
+        public virtual void ViewDestroy(bool viewFinishing = true) { }
+        public void SaveState(IMvxBundle state) => SaveStateToBundle(state);
+        public void ReloadState(IMvxBundle state) => ReloadFromBundle(state);
+        protected virtual void SaveStateToBundle(IMvxBundle bundle) { }
+        protected virtual void ReloadFromBundle(IMvxBundle state) { }
+    }
+
+    public class MvxObservableCollection<T> : ObservableCollection<T>
+    {
+        public MvxObservableCollection() { }
+        public MvxObservableCollection(IEnumerable<T> items) : base(items) { }
+
+        public void AddRange(IEnumerable<T> items)
+        {
+            foreach (var item in items.ToList())
+                Items.Add(item);
+            OnPropertyChanged(new PropertyChangedEventArgs("Count"));
+            OnPropertyChanged(new PropertyChangedEventArgs("Item[]"));
+            OnCollectionChanged(new NotifyCollectionChangedEventArgs(NotifyCollectionChangedAction.Reset));
+        }
+
+        public void ReplaceWith(IEnumerable<T> items)
+        {
+            Items.Clear();
+            AddRange(items);
+        }
+    }
+
+    public class MvxViewModelRequest
+    {
+        public MvxViewModelRequest() { }
+        public MvxViewModelRequest(Type viewModelType) { ViewModelType = viewModelType; }
+
+        public Type ViewModelType { get; set; }
+        public IDictionary<string, string> PresentationValues { get; set; }
+    }
+
+    public class MvxViewModelInstanceRequest : MvxViewModelRequest
+    {
+        public MvxViewModelInstanceRequest(IMvxViewModel viewModel) : base(viewModel.GetType())
+        {
+            ViewModelInstance = viewModel;
+        }
+
+        public IMvxViewModel ViewModelInstance { get; set; }
+    }
+
+    public interface IMvxAppStart
+    {
+        Task StartAsync(object hint = null);
+    }
+
+    public class MvxAppStart<TViewModel> : IMvxAppStart where TViewModel : IMvxViewModel
+    {
+        public Task StartAsync(object hint = null) =>
+            MvxIoCProvider.Instance.Resolve<IMvxNavigationService>().Navigate<TViewModel>();
+    }
+
+    public abstract class MvxApplication
+    {
+        public virtual void Initialize() { }
+
+        /// <summary>
+        /// The concrete classes of the application's own assembly.
+        /// </summary>
+        protected IEnumerable<Type> CreatableTypes() =>
+            GetType().Assembly.GetTypes().Where(t => t.IsClass && !t.IsAbstract && t.GetConstructors().Any());
+
+        protected void RegisterAppStart<TViewModel>() where TViewModel : IMvxViewModel =>
+            MvxIoCProvider.Instance.RegisterSingleton<IMvxAppStart>(new MvxAppStart<TViewModel>());
+    }
+}
