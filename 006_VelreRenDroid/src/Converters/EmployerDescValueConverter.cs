@@ -1,7 +1,6 @@
 using System;
 using MvvmCross;
 using MvvmCross.Converters;
-using MvvmCross.Localization;
 using Java.Util;
 using VelreRen.Core.Manager;
 

@@ -5,7 +5,6 @@ using Android.Views;
 using Android.Webkit;
 
 using MvvmCross.IoC;
-using MvvmCross.Binding.Attributes;
 using VelreRen.Core.Manager;
 
 namespace VelreRen.Droid.Utils

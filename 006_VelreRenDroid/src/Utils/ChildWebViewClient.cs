@@ -1,8 +1,6 @@
 using System;
 using Android.Graphics;
 using Android.Webkit;
-using VelreRen.Core.AppMessages;
-using VelreRen.Core.AppEnums;
 using VelreRen.Core.ViewModels.Android;
 using MvvmCross;
 using MvvmCross.Plugins.Core;

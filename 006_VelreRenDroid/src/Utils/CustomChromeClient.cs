@@ -11,6 +11,7 @@ using Android.Content;
 using Android.App;
 using VelreRen.Droid.Helper;
 using System.Diagnostics;
+using Activity = Android.App.Activity;
 
 namespace VelreRen.Droid.Utils
 {

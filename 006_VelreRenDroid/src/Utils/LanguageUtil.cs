@@ -1,4 +1,3 @@
-using AppBussinessEntities.Models;
 using VelreRen.Core.Manager;
 using MvvmCross.IoC;
 

@@ -2,8 +2,6 @@ using System;
 using Android.Graphics;
 using Android.OS;
 using Android.Webkit;
-using VelreRen.Core.AppMessages;
-using VelreRen.Core.AppEnums;
 using VelreRen.Core.ViewModels.Android;
 using MvvmCross;
 using MvvmCross.Plugins.Core;

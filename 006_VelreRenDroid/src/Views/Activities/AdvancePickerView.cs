@@ -6,7 +6,6 @@ using Android.Views;
 using Android.Views.InputMethods;
 using Android.Widget;
 using AppHelper;
-using VelreRen.Core.Models.Requests;
 using VelreRen.Core.ViewModels;
 using VelreRen.Droid.Utils;
 using MvvmCross;

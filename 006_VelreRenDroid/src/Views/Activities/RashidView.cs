@@ -12,7 +12,6 @@ using AppHelper;
 using VelreRen.Core.ViewModels;
 using VelreRen.Core.ViewModels.Android;
 using VelreRen.Droid.Utils;
-using MvvmCross.Binding.Extensions;
 using MvvmCross.Droid.Support.V7.AppCompat;
 using MvvmCross.Platforms.Android.Presenters.Attributes;
 using System.Diagnostics;

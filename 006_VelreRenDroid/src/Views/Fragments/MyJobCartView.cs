@@ -92,8 +92,8 @@ namespace VelreRen.Droid.Views.Fragments
             return new MvxTabLayoutPresentationAttribute
             {
                 Title = title,
-                TabLayoutResourceId = Resource.Id.bottom_navigation,
-                ViewPagerResourceId = Resource.Id.viewpager,
+                TabLayoutResourceId = Resource.Id.tabLayout2,
+                ViewPagerResourceId = Resource.Id.viewPager2,
                 ActivityHostViewModelType = typeof(TabsRootViewModel)
             };
         }

@@ -22,7 +22,7 @@ namespace VelreRen.Droid.Views.Fragments
         {
             ShowBackButton = false;
             View view = base.OnCreateView(inflater, container, savedInstanceState);
-            var viewPager = (CustomViewPager)view.FindViewById(Resource.Id.viewpager);
+            var viewPager = (CustomViewPager)view.FindViewById(Resource.Id.viewPager2);
             viewPager.OffscreenPageLimit = 0;
 
             return view;

@@ -5,7 +5,6 @@ using VelreRen.Core.Manager;
 using VelreRen.Core.ViewModels;
 using VelreRen.Droid;
 using VelreRen.Droid.Views.Fragments;
-using MvvmCross.Base;
 using MvvmCross.Droid.Support.V7.RecyclerView;
 using MvvmCross.Platforms.Android.Presenters.Attributes;
 using MvvmCross.ViewModels;
@@ -17,8 +16,6 @@ using VelreRen.Core.Models;
 using Android.Graphics;
 using Android.Content;
 using Android.App;
-using Playground.Core.Helpers;
-using VelreRen.Core.Models.Item.Jobs;
 
 namespace Playground.Droid.Views.Fragments
 {
@@ -86,7 +83,7 @@ namespace Playground.Droid.Views.Fragments
         /// </summary>
         private void ShowFilterIcon()
         {
-            if (ViewModel.NavigatedMenu.MainCategoriesType == MainCategoriesType.Employment)
+            if (ViewModel.NavigatedMenu.MainCategoriesType == MainCategoriesType.Employers)
             {
                 ivBtnFilter.Visibility = ViewStates.Visible;
                 if (ViewModel.IsFilterApplied)
