@@ -14,7 +14,6 @@ namespace MvvmCross.Commands
 
     public interface IMvxAsyncCommand : IMvxCommand
     {
-        Task ExecuteAsync(object parameter = null);
     }
 
     public class MvxCommand : IMvxCommand
@@ -83,9 +82,13 @@ namespace MvvmCross.Commands
         public event EventHandler CanExecuteChanged;
         public bool CanExecute() => canExecute == null || canExecute();
         public bool CanExecute(object parameter) => CanExecute();
-        public async void Execute() => await ExecuteAsync();
+        public async void Execute()
+        {
+            if (CanExecute())
+                await execute();
+        }
+
         public void Execute(object parameter) => Execute();
-        public Task ExecuteAsync(object parameter = null) => CanExecute() ? execute() : Task.CompletedTask;
         public void RaiseCanExecuteChanged() => CanExecuteChanged?.Invoke(this, EventArgs.Empty);
     }
 }

@@ -20,14 +20,9 @@ namespace MvvmCross.IoC
     {
         T Resolve<T>() where T : class;
         object Resolve(Type type);
-        bool CanResolve<T>() where T : class;
-        bool CanResolve(Type type);
         void RegisterSingleton<T>(T instance) where T : class;
         void RegisterSingleton(Type type, object instance);
-        void LazyConstructAndRegisterSingleton(Type interfaceType, Type implementationType);
-        void RegisterType(Type interfaceType, Type implementationType);
         object IoCConstruct(Type type);
-        T IoCConstruct<T>() where T : class;
     }
 
     /// <summary>
@@ -54,8 +49,6 @@ namespace MvvmCross.IoC
             return factory();
         }
 
-        public bool CanResolve<T>() where T : class => CanResolve(typeof(T));
-
         public bool CanResolve(Type type)
         {
             lock (factories)
@@ -68,15 +61,6 @@ namespace MvvmCross.IoC
 
         public void RegisterSingleton(Type type, object instance) => RegisterFactory(type, () => instance);
 
-        public void LazyConstructAndRegisterSingleton(Type interfaceType, Type implementationType)
-        {
-            var lazy = new Lazy<object>(() => IoCConstruct(implementationType));
-            RegisterFactory(interfaceType, () => lazy.Value);
-        }
-
-        public void RegisterType(Type interfaceType, Type implementationType) =>
-            RegisterFactory(interfaceType, () => IoCConstruct(implementationType));
-
         internal void RegisterFactory(Type type, Func<object> factory)
         {
             lock (factories)
@@ -84,8 +68,6 @@ namespace MvvmCross.IoC
                 factories[type] = factory;
             }
         }
-
-        public T IoCConstruct<T>() where T : class => (T)IoCConstruct(typeof(T));
 
         public object IoCConstruct(Type type)
         {

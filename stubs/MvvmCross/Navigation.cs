@@ -19,8 +19,6 @@ namespace MvvmCross.Presenters.Attributes
 {
     public abstract class MvxBasePresentationAttribute : Attribute
     {
-        public Type ViewType { get; set; }
-        public Type ViewModelType { get; set; }
     }
 
     public interface IMvxOverridePresentationAttribute
@@ -35,7 +33,6 @@ namespace MvvmCross.Navigation
     {
         Task Navigate<TViewModel>() where TViewModel : IMvxViewModel;
         Task Navigate<TViewModel, TParameter>(TParameter param) where TViewModel : IMvxViewModel<TParameter>;
-        Task Navigate(IMvxViewModel viewModel);
         Task<bool> Close(IMvxViewModel viewModel);
     }
 
@@ -59,8 +56,6 @@ namespace MvvmCross.Navigation
             viewModel.Prepare(param);
             return Show(viewModel);
         }
-
-        public Task Navigate(IMvxViewModel viewModel) => Presenter.Show(new MvxViewModelInstanceRequest(viewModel));
 
         /// <summary>
         /// Initialize runs while the view is shown, as MvvmCross does; the returned task ends

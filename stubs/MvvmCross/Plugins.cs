@@ -9,8 +9,6 @@ namespace MvvmCross.Plugin.File
     {
         string PathCombine(string items0, string items1);
         bool FolderExists(string folderPath);
-        bool Exists(string path);
-        void EnsureFolderExists(string folderPath);
         void WriteFile(string path, byte[] contents);
         bool TryReadBinaryFile(string path, out byte[] contents);
     }
@@ -31,8 +29,6 @@ namespace MvvmCross.Plugin.File
 
         public string PathCombine(string items0, string items1) => Path.Combine(items0, items1);
         public bool FolderExists(string folderPath) => Directory.Exists(FullPath(folderPath));
-        public bool Exists(string path) => System.IO.File.Exists(FullPath(path));
-        public void EnsureFolderExists(string folderPath) => Directory.CreateDirectory(FullPath(folderPath));
 
         public void WriteFile(string path, byte[] contents)
         {
@@ -43,7 +39,7 @@ namespace MvvmCross.Plugin.File
         public bool TryReadBinaryFile(string path, out byte[] contents)
         {
             contents = null;
-            if (!Exists(path))
+            if (!System.IO.File.Exists(FullPath(path)))
                 return false;
             contents = System.IO.File.ReadAllBytes(FullPath(path));
             return true;

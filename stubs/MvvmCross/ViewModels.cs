@@ -27,17 +27,11 @@ namespace MvvmCross.ViewModels
         public void RaisePropertyChanged(string propertyName) =>
             PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(propertyName));
 
-        public void RaiseAllPropertiesChanged() => RaisePropertyChanged(string.Empty);
     }
 
     public interface IMvxBundle
     {
         IDictionary<string, string> Data { get; }
-    }
-
-    public class MvxBundle : IMvxBundle
-    {
-        public IDictionary<string, string> Data { get; } = new Dictionary<string, string>();
     }
 
     public interface IMvxViewModel
@@ -51,8 +45,6 @@ namespace MvvmCross.ViewModels
         void ViewDisappearing();
         void ViewDisappeared();
         void ViewDestroy(bool viewFinishing = true);
-        void SaveState(IMvxBundle state);
-        void ReloadState(IMvxBundle state);
     }
 
     public interface IMvxViewModel<TParameter> : IMvxViewModel
@@ -71,8 +63,6 @@ namespace MvvmCross.ViewModels
         public virtual void ViewDisappearing() { }
         public virtual void ViewDisappeared() { }
         public virtual void ViewDestroy(bool viewFinishing = true) { }
-        public void SaveState(IMvxBundle state) => SaveStateToBundle(state);
-        public void ReloadState(IMvxBundle state) => ReloadFromBundle(state);
         protected virtual void SaveStateToBundle(IMvxBundle bundle) { }
         protected virtual void ReloadFromBundle(IMvxBundle state) { }
     }
@@ -81,21 +71,6 @@ namespace MvvmCross.ViewModels
     {
         public MvxObservableCollection() { }
         public MvxObservableCollection(IEnumerable<T> items) : base(items) { }
-
-        public void AddRange(IEnumerable<T> items)
-        {
-            foreach (var item in items.ToList())
-                Items.Add(item);
-            OnPropertyChanged(new PropertyChangedEventArgs("Count"));
-            OnPropertyChanged(new PropertyChangedEventArgs("Item[]"));
-            OnCollectionChanged(new NotifyCollectionChangedEventArgs(NotifyCollectionChangedAction.Reset));
-        }
-
-        public void ReplaceWith(IEnumerable<T> items)
-        {
-            Items.Clear();
-            AddRange(items);
-        }
     }
 
     public class MvxViewModelRequest
@@ -104,7 +79,6 @@ namespace MvvmCross.ViewModels
         public MvxViewModelRequest(Type viewModelType) { ViewModelType = viewModelType; }
 
         public Type ViewModelType { get; set; }
-        public IDictionary<string, string> PresentationValues { get; set; }
     }
 
     public class MvxViewModelInstanceRequest : MvxViewModelRequest

@@ -6,7 +6,8 @@ using Newtonsoft.Json;
 namespace VelreRen.Droid.Services
 {
     /// <summary>
-    /// Keeps each value as JSON in the app's shared preferences.
+    /// Keeps each value as JSON in the app's shared preferences; a missing key reads as the
+    /// type's default.
     /// </summary>
     public class ApplicationStorage : IApplicationStorage
     {
@@ -21,7 +22,8 @@ namespace VelreRen.Droid.Services
 
         public T Get<T>(string key)
         {
-            return JsonConvert.DeserializeObject<T>(Preferences.GetString(key, null));
+            var value = Preferences.GetString(key, null);
+            return value == null ? default(T) : JsonConvert.DeserializeObject<T>(value);
         }
 
         public void AddOrUpdate<T>(string key, T value, bool isSecure = false)

@@ -82,11 +82,11 @@ namespace VelreRen.Droid.Utils
                 {
                     if (distanceX > 0)
                     {
-                        onSwipeListener.OnSwipeLeft();
+                        onSwipeListener.OnSwipeRight();
                     }
                     else
                     {
-                        onSwipeListener.OnSwipeRight();
+                        onSwipeListener.OnSwipeLeft();
                     }
                     return true;
                 }

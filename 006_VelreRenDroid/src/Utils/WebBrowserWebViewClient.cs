@@ -12,7 +12,7 @@ namespace VelreRen.Droid.Utils
 {
     /// <summary>
     /// Drives the general browser's web view: same progress and no-internet handling as the child
-    /// client, plus LinkedIn profile and login redirects.
+    /// client, plus LinkedIn profile and login redirects and job links.
     /// </summary>
     class WebBrowserWebViewClient : BaseWebClient
     {
@@ -70,7 +70,10 @@ namespace VelreRen.Droid.Utils
                 ViewModel.NoInternetVisibility = false;
                 ViewModel.WebViewVisibility = true;
             }
-
+            if (url.Contains("jobid"))
+            {
+                ViewModel.NavigateToJobDetails(url);
+            }
         }
         public override void OnLoadResource(WebView view, string url)
         {

@@ -26,6 +26,9 @@ namespace MvvmCross.Platforms.Android.Binding
     {
         static Dictionary<string, IMvxValueConverter> converters;
 
+        /// <summary>A new setup makes its converters anew, as each MvvmCross setup does.</summary>
+        public static void Clear() => converters = null;
+
         public static IMvxValueConverter Find(string name)
         {
             if (converters == null)
@@ -59,6 +62,7 @@ namespace MvvmCross.Platforms.Android.Binding
         object parameter;
         IMvxValueConverter converter;
         object dataContext;
+        INotifyPropertyChanged owner;
         bool updatingView;
 
         public MvxViewBinding(View view, string description)
@@ -160,13 +164,23 @@ namespace MvvmCross.Platforms.Android.Binding
             if (converter == null)
                 return value;
             var converterParameter = parameterPath != null ? Evaluate(dataContext, parameterPath) : parameter;
-            return converter.Convert(value, typeof(object), converterParameter, CultureInfo.CurrentUICulture);
+            try
+            {
+                return converter.Convert(value, typeof(object), converterParameter, CultureInfo.CurrentUICulture);
+            }
+            catch (Exception e)
+            {
+                // As MvvmCross: a converter that throws is logged and the target gets no value.
+                global::Android.Util.Log.Error("MvxBind", "Problem seen during binding execution: " + e.Message);
+                return null;
+            }
         }
 
         void UpdateView()
         {
             if (target == "Click" || dataContext == null && path != ".")
                 return;
+            ObserveOwner();
             var value = SourceValue();
             updatingView = true;
             try
@@ -177,6 +191,28 @@ namespace MvvmCross.Platforms.Android.Binding
             {
                 updatingView = false;
             }
+        }
+
+        /// <summary>
+        /// As MvvmCross's chained bindings: "A.B" also follows the changes that A itself notifies.
+        /// </summary>
+        void ObserveOwner()
+        {
+            var names = path.Split('.');
+            var next = names.Length > 1 ? Evaluate(dataContext, string.Join(".", names.Take(names.Length - 1))) as INotifyPropertyChanged : null;
+            if (next == owner)
+                return;
+            if (owner != null)
+                owner.PropertyChanged -= OnOwnerChanged;
+            owner = next;
+            if (owner != null)
+                owner.PropertyChanged += OnOwnerChanged;
+        }
+
+        void OnOwnerChanged(object sender, PropertyChangedEventArgs e)
+        {
+            if (string.IsNullOrEmpty(e.PropertyName) || e.PropertyName == path.Split('.').Last())
+                UpdateView();
         }
 
         void SetTarget(object value)

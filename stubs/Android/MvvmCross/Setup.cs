@@ -57,6 +57,7 @@ namespace MvvmCross.Droid.Support.V7.AppCompat
             if (initialized)
                 return;
             initialized = true;
+            MvvmCross.Platforms.Android.Binding.MvxValueConverters.Clear();
             createSetup().Initialize();
         }
     }

@@ -23,7 +23,7 @@ namespace MvvmCross.Platforms.Android
     }
 
     /// <summary>
-    /// The activity that was created or resumed last and is not destroyed.
+    /// The activity that was created, started or resumed last and is not destroyed.
     /// </summary>
     public class MvxAndroidCurrentTopActivity : IMvxAndroidCurrentTopActivity
     {
@@ -124,6 +124,7 @@ namespace MvvmCross.Droid.Support.V7.AppCompat
 
         protected override void OnStart()
         {
+            TopActivity.Activity = this;
             base.OnStart();
             ViewModel?.ViewAppearing();
         }

@@ -53,7 +53,7 @@ namespace MvvmCross.Platforms.Android.Binding.Views
         }
     }
 
-    public class MvxSpinner : LinearLayout, IMvxItemTemplateHolder
+    public class MvxSpinner : LinearLayout, IMvxItemTemplateHolder, IItemList
     {
         IEnumerable itemsSource;
         object selectedItem;
@@ -91,6 +91,11 @@ namespace MvvmCross.Platforms.Android.Binding.Views
         }
 
         void OnCollectionChanged(object sender, NotifyCollectionChangedEventArgs e) => Refresh();
+
+        public int ItemCount => ChildCount;
+        public View GetItemView(int index) => GetChildAt(index);
+        public void TapItem(int index) => GetChildAt(index).PerformClick();
+        public override string Describe() => selectedItem == null ? null : global::Android.App.ScreenText.Quote(selectedItem.ToString());
 
         void Refresh()
         {

@@ -60,9 +60,19 @@ namespace VelreRen.Droid.Views.Fragments
         }
 
         /// <summary>
-        /// Loading follows tab visibility rather than OnStart. A ViewPager creates neighbouring
-        /// tabs ahead of time, so this waits until the tab is actually shown.
+        /// Loading follows tab visibility. A ViewPager creates neighbouring tabs ahead of time, so
+        /// this waits until the tab is actually shown; a shown tab also loads on OnStart, when its
+        /// view was made after it was shown or the login screen has closed.
         /// </summary>
+        public override void OnStart()
+        {
+            base.OnStart();
+            if (UserVisibleHint)
+            {
+                loadWebView();
+            }
+        }
+
         public override bool UserVisibleHint
         {
             get
@@ -72,7 +82,7 @@ namespace VelreRen.Droid.Views.Fragments
             set
             {
                 base.UserVisibleHint = value;
-                if (value)
+                if (value && webView != null)
                 {
                     loadWebView();
                 }

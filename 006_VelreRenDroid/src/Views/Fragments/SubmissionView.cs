@@ -58,8 +58,8 @@ namespace VelreRen.Droid.Views.Fragments
         }
 
         /// <summary>
-        /// Unlike ReferralsView, this loads on OnStart. The UserVisibleHint override below only
-        /// forwards to the base.
+        /// Unlike ReferralsView, this loads on every OnStart. The UserVisibleHint override below
+        /// only forwards to the base.
         /// </summary>
         public override void OnStart()
         {
