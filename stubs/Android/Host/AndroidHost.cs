@@ -1,47 +1,29 @@
 // Stand-in only (no Android counterpart): the phone's side of the app, shared by the device
 // console (stubs/AndroidDevice) and in-process tests.
 //
-// Start and stop
-//   AndroidHost.Launch(Assembly app, string dataFolder = null, string resourcesFolder = null,
-//                      string assetsFolder = null) -> Application
-//     finds the app's [Application] class (an Android.App.Application subclass) and its
-//     [Activity(MainLauncher = true)], creates the application (its (IntPtr, JniHandleOwnership)
-//     constructor, else a parameterless one) and calls OnCreate, starts the launcher activity and
-//     runs the looper until idle. dataFolder: the phone's storage for the app (shared_prefs/,
-//     files/, cache/, sdcard/ ...); default $VELREREN_DEVICE_DATA, else <temp>/velreren-device; a
-//     second run on the same folder starts with the same state. While the app runs, HOME points at
-//     <data>/files, as the Personal folder of a phone's app is its files folder.
-//     Resources: ResourceClass (set it first, or it is the type named in the app's
-//     [assembly: ResourceDesigner], else the app's type named "Resource"); resourcesFolder and
-//     assetsFolder default to Resources/ and Assets/ beside the app assembly, else those of the
-//     project folder holding <AppAssemblyName>.csproj found upwards from the app assembly or the
-//     current folder (006_VelreRenDroid/ in this repo). The app's AndroidManifest.xml there
-//     (Properties/ or the project folder) gives the package name and version.
-//   AndroidHost.Stop() finishes every activity, raises Stopping (the MvvmCross half resets its
-//     singletons there) and forgets the app; Launch calls it when an app is running.
+// Launch(Assembly app, string dataFolder = null, string resourcesFolder = null, string assetsFolder = null)
+//   creates the app's Application subclass (its (IntPtr, JniHandleOwnership) constructor) and
+//   calls OnCreate, starts its [Activity(MainLauncher = true)] and runs the looper until idle.
+//   dataFolder: the phone's storage for the app (shared_prefs/, files/ ...); default
+//   $VELREREN_DEVICE_DATA, else <temp>/velreren-device; a second run on the same folder starts
+//   with the same state. While the app runs, HOME points at <data>/files, as the Personal folder
+//   of a phone's app is its files folder. The resources are the app's type named Resource and the
+//   Resources/ and Assets/ folders of the project holding <AppAssemblyName>.csproj, found upwards
+//   from the app assembly or the current folder (006_VelreRenDroid/ in this repo).
+// Stop() finishes every activity and forgets the app; Launch calls it when an app is running.
 //
 // Input (each does what the user's finger would, then runs the looper until idle and returns
 // whether it got idle; a target that is not on the screen throws DeviceInputException):
-//   Tap(viewIdOrText), TapItem(listId, number from 1), Type(viewIdOrText, text), Submit(view),
-//   SelectNavigationItem(titleOrId), SelectTab(title), Swipe(view, SwipeDirection), Back(),
-//   AnswerDialog(buttonText), Grant(), Deny(), Pick(path or null to cancel), SetNetwork(bool),
-//   Navigate(webView, url), PageResource(webView, url), PageFileChooser(webView),
-//   PagePermission(webView, resource), Wait(seconds).
+//   Tap, TapItem, Type, Submit, SelectNavigationItem, SelectTab, Swipe, Back, AnswerDialog, Grant,
+//   Deny, Pick, SetNetwork, Navigate, PageResource, PageFileChooser, PagePermission, Wait.
 // Views are found among the views on the screen: by id name (Resource.Id), else by shown text;
-// "name#2" takes the second match.
-//
-// State: CurrentActivity, Activities, Dialogs, Toasts, StartedIntents, PendingPermission,
-// PendingPicker, Errors (exceptions the app threw: a phone would have crashed), Log (Android.Util.Log),
-// NetworkAvailable, DataFolder, ResourceTable, AppResources.
-// DescribeScreen() renders the current screen as text (see ScreenWriter).
-// The looper: Android.OS.Looper.MainLooper; RunUntilIdle(timeout) here uses IdleTimeout.
+// "name#2" takes the second match. DescribeScreen() renders the screen as text (ScreenWriter).
 using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Text.Json;
-using System.Xml.Linq;
 using Android.Content;
 using Android.Content.PM;
 using Android.Content.Res;
@@ -70,35 +52,25 @@ namespace Android.App
     /// <summary>An intent the app started that no app activity handles (share, view, pick ...).</summary>
     public sealed class StartedIntent
     {
-        internal StartedIntent(Intent intent, string from, int? requestCode)
+        internal StartedIntent(Intent intent, string from)
         {
             Intent = intent;
             From = from;
-            RequestCode = requestCode;
         }
 
         public Intent Intent { get; }
         public string From { get; }
-        public int? RequestCode { get; }
 
         public string Describe()
         {
-            var target = Intent.Target;
-            string kind;
-            switch (target.Action)
+            switch (Intent.Target.Action)
             {
-                case Intent.ActionSend: kind = "share"; break;
-                case Intent.ActionView: kind = "open"; break;
-                case Intent.ActionDial:
-                case Intent.ActionCall: kind = "call"; break;
-                case Intent.ActionSendto: kind = "send to"; break;
-                case Intent.ActionGetContent:
-                case Intent.ActionPick:
-                case Intent.ActionOpenDocument: kind = "pick"; break;
-                case Android.Provider.MediaStore.ActionImageCapture: kind = "camera"; break;
-                default: kind = "intent"; break;
+                case Intent.ActionSend: return "share: " + Intent.Describe();
+                case Intent.ActionView: return "open: " + Intent.Describe();
+                case Intent.ActionGetContent: return "pick: " + Intent.Describe();
+                case Android.Provider.MediaStore.ActionImageCapture: return "camera: " + Intent.Describe();
+                default: return "intent: " + Intent.Describe();
             }
-            return kind + ": " + Intent.Describe();
         }
     }
 
@@ -122,14 +94,9 @@ namespace Android.App
         public string[] Permissions { get; }
         public Intent Intent { get; }
 
-        public string Describe()
-        {
-            if (Permissions != null)
-            {
-                return "permission " + string.Join(", ", Permissions.Select(p => p.Substring(p.LastIndexOf('.') + 1))) + " (grant | deny)";
-            }
-            return "picker: " + Intent.Describe() + " (pick PATH | pick)";
-        }
+        public string Describe() => Permissions != null
+            ? "permission " + string.Join(", ", Permissions.Select(p => p.Substring(p.LastIndexOf('.') + 1))) + " (grant | deny)"
+            : "picker: " + Intent.Describe() + " (pick PATH | pick)";
     }
 
     public static class AndroidHost
@@ -137,10 +104,9 @@ namespace Android.App
         private sealed class ActivityRecord
         {
             public Activity Activity;
-            public ActivityAttribute Attribute;
+            public bool NoHistory;
             public object ResultTarget;
             public int RequestCode;
-            public Activity Caller;
         }
 
         private static readonly List<ActivityRecord> stack = new List<ActivityRecord>();
@@ -157,18 +123,10 @@ namespace Android.App
 
         #region Settings and state
 
-        public static Assembly AppAssembly { get; private set; }
-
-        /// <summary>The app's generated Resource class; found by Launch when not set before.</summary>
-        public static Type ResourceClass { get; set; }
-
         public static ResourceTable ResourceTable { get; private set; }
         public static Resources AppResources { get; private set; } = new Resources(new ResourceTable(null, null, null));
         public static Application Application { get; private set; }
-        public static string DataFolder { get; private set; } = DefaultDataFolder;
-        public static string PackageName { get; private set; } = "app";
-        public static string VersionName { get; private set; } = "1.0";
-        public static int VersionCode { get; private set; } = 1;
+        public static string DataFolder { get; private set; }
 
         /// <summary>The device's network switch (connectivity answers and web views follow it).</summary>
         public static bool NetworkAvailable { get; set; } = true;
@@ -179,33 +137,18 @@ namespace Android.App
         /// <summary>Whether the last run of the looper got idle before IdleTimeout.</summary>
         public static bool LastRunIdle { get; private set; } = true;
 
-        public static int ScreenWidth { get; set; } = 1080;
-        public static int ScreenHeight { get; set; } = 1920;
-
-        public static string DefaultDataFolder =>
-            System.Environment.GetEnvironmentVariable("VELREREN_DEVICE_DATA") is string env && env.Length > 0
-                ? env
-                : Path.Combine(Path.GetTempPath(), "velreren-device");
-
-        /// <summary>Raised by Stop before the app is forgotten.</summary>
-        public static event Action Stopping;
-
-        public static IReadOnlyList<Activity> Activities => stack.Select(r => r.Activity).ToList();
+        public const int ScreenWidth = 1080;
+        public const int ScreenHeight = 1920;
 
         /// <summary>The activity on top that is not finishing, or null when the app is closed.</summary>
         public static Activity CurrentActivity => stack.LastOrDefault(r => !r.Activity.IsFinishing)?.Activity;
 
-        public static IReadOnlyList<Dialog> Dialogs => dialogs.Where(d => d.IsShowing).ToList();
-        public static Dialog CurrentDialog => dialogs.LastOrDefault(d => d.IsShowing);
-        public static IReadOnlyList<string> Toasts => toasts.ToList();
+        public static IReadOnlyList<Dialog> Dialogs => dialogs.ToList();
+        public static Dialog CurrentDialog => dialogs.LastOrDefault();
         public static IReadOnlyList<StartedIntent> StartedIntents => intents.ToList();
         public static IReadOnlyList<Exception> Errors => errors.ToList();
-        public static IReadOnlyList<string> Log => log.ToList();
         public static PendingRequest PendingPermission { get; private set; }
         public static PendingRequest PendingPicker { get; private set; }
-
-        /// <summary>The permissions granted so far (kept in the data folder).</summary>
-        public static IReadOnlyCollection<string> GrantedPermissions => granted.ToList();
 
         #endregion
 
@@ -213,50 +156,37 @@ namespace Android.App
 
         public static Application Launch(Assembly app, string dataFolder = null, string resourcesFolder = null, string assetsFolder = null)
         {
-            if (app == null)
-            {
-                throw new ArgumentNullException(nameof(app));
-            }
-            if (Application != null)
-            {
-                Stop();
-            }
-            AppAssembly = app;
-            DataFolder = Path.GetFullPath(dataFolder ?? DefaultDataFolder);
+            Stop();
+            var env = System.Environment.GetEnvironmentVariable("VELREREN_DEVICE_DATA");
+            DataFolder = Path.GetFullPath(dataFolder ?? (string.IsNullOrEmpty(env) ? Path.Combine(Path.GetTempPath(), "velreren-device") : env));
             Directory.CreateDirectory(DataFolder);
             previousHome = System.Environment.GetEnvironmentVariable("HOME");
             System.Environment.SetEnvironmentVariable("HOME", AppFolder("files").Path);
 
-            var appType = FindApplicationType(app);
-            var launcher = FindLauncher(app);
-            ResourceClass = ResourceClass ?? FindResourceClass(app, appType);
-            var (res, assets, manifest) = LocateFolders(app, resourcesFolder, assetsFolder);
-            ResourceTable = new ResourceTable(ResourceClass, res, assets);
+            var types = SafeTypes(app).ToList();
+            var appType = types.Single(t => typeof(Application).IsAssignableFrom(t) && !t.IsAbstract);
+            var launcher = types.Single(t => t.GetCustomAttribute<ActivityAttribute>()?.MainLauncher == true);
+            var project = resourcesFolder == null ? FindProject(app) : Path.GetDirectoryName(Path.GetFullPath(resourcesFolder));
+            ResourceTable = new ResourceTable(types.FirstOrDefault(t => t.Name == "Resource" && t.DeclaringType == null),
+                resourcesFolder ?? Path.Combine(project ?? ".", "Resources"), assetsFolder ?? Path.Combine(project ?? ".", "Assets"));
             AppResources = new Resources(ResourceTable);
-            ReadManifest(manifest, app);
-            LoadGrants();
+            var grants = Path.Combine(DataFolder, "device", "permissions.json");
+            granted.UnionWith(File.Exists(grants) ? JsonSerializer.Deserialize<string[]>(File.ReadAllText(grants)) : new string[0]);
             NetworkAvailable = true;
 
             var looper = Looper.MainLooper;
             looper.Reset();
             looper.UnhandledException = RecordError;
-            looper.IsWaitingForUser = () => CurrentDialog?.ButtonTexts.Count > 0 || PendingPermission != null || PendingPicker != null;
+            looper.IsWaitingForUser = () => CurrentDialog != null || PendingPermission != null || PendingPicker != null;
 
             OnLooper(() =>
             {
-                var application = Create<Application>(appType);
-                Application = application;
-                application.OnCreate();
+                Application = (Application)appType.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, new[] { typeof(IntPtr), typeof(Android.Runtime.JniHandleOwnership) }, null)
+                    .Invoke(new object[] { IntPtr.Zero, Android.Runtime.JniHandleOwnership.DoNotTransfer });
+                Application.OnCreate();
             });
             RunUntilIdle();
-            OnLooper(() =>
-            {
-                var intent = new Intent(Application, launcher);
-                intent.SetAction(Intent.ActionMain);
-                intent.AddCategory(Intent.CategoryLauncher);
-                intent.AddFlags(ActivityFlags.NewTask);
-                StartActivity(Application, intent, null, null);
-            });
+            OnLooper(() => StartActivity(Application, new Intent(Application, launcher).AddFlags(ActivityFlags.NewTask), null, null));
             RunUntilIdle();
             return Application;
         }
@@ -267,23 +197,13 @@ namespace Android.App
             {
                 return;
             }
-            try
-            {
-                Stopping?.Invoke();
-            }
-            catch (Exception e)
-            {
-                RecordError(e);
-            }
             OnLooper(() =>
             {
-                for (int i = stack.Count - 1; i >= 0; i--)
+                foreach (var r in Enumerable.Reverse(stack.ToList()))
                 {
-                    var a = stack[i].Activity;
-                    a.IsFinishing = true;
-                    Safe(() => Lifecycle(a, ActivityState.Destroyed));
+                    r.Activity.IsFinishing = true;
+                    Safe(() => Lifecycle(r.Activity, ActivityState.Destroyed));
                 }
-                Application?.OnTerminate();
             });
             stack.Clear();
             dialogs.Clear();
@@ -299,67 +219,28 @@ namespace Android.App
             shownToasts = shownIntents = shownErrors = shownLog = 0;
             Looper.MainLooper.Reset();
             Application = null;
-            AppAssembly = null;
-            ResourceClass = null;
             System.Environment.SetEnvironmentVariable("HOME", previousHome);
         }
 
-        private static T Create<T>(Type type) where T : class
+        /// <summary>The folder holding AppAssemblyName.csproj (or a folder beside one), upwards from the app or the current folder.</summary>
+        private static string FindProject(Assembly app)
         {
-            var withHandle = type.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, new[] { typeof(IntPtr), typeof(Android.Runtime.JniHandleOwnership) }, null);
-            try
+            var file = app.GetName().Name + ".csproj";
+            foreach (var start in new[] { Path.GetDirectoryName(app.Location), System.Environment.CurrentDirectory })
             {
-                if (withHandle != null)
+                for (var d = new DirectoryInfo(start); d != null; d = d.Parent)
                 {
-                    return (T)withHandle.Invoke(new object[] { IntPtr.Zero, Android.Runtime.JniHandleOwnership.DoNotTransfer });
+                    var found = d.EnumerateFiles(file).Concat(d.EnumerateDirectories("*", new EnumerationOptions()).SelectMany(s => s.EnumerateFiles(file, new EnumerationOptions()))).FirstOrDefault();
+                    if (found != null)
+                    {
+                        return found.DirectoryName;
+                    }
                 }
-                return (T)Activator.CreateInstance(type, true);
             }
-            catch (TargetInvocationException e) when (e.InnerException != null)
-            {
-                System.Runtime.ExceptionServices.ExceptionDispatchInfo.Capture(e.InnerException).Throw();
-                throw;
-            }
+            return null;
         }
 
-        private static Type FindApplicationType(Assembly app)
-        {
-            var types = SafeTypes(app).Where(t => typeof(Application).IsAssignableFrom(t) && !t.IsAbstract).ToList();
-            var marked = types.Where(t => t.GetCustomAttribute<ApplicationAttribute>() != null).ToList();
-            var chosen = marked.Count > 0 ? marked : types;
-            if (chosen.Count != 1)
-            {
-                throw new InvalidOperationException(chosen.Count == 0
-                    ? app.GetName().Name + " has no [Application] class (a subclass of Android.App.Application)"
-                    : app.GetName().Name + " has several Application classes: " + string.Join(", ", chosen.Select(t => t.FullName)));
-            }
-            return chosen[0];
-        }
-
-        private static Type FindLauncher(Assembly app)
-        {
-            var launchers = SafeTypes(app).Where(t => typeof(Activity).IsAssignableFrom(t) && t.GetCustomAttribute<ActivityAttribute>()?.MainLauncher == true).ToList();
-            if (launchers.Count != 1)
-            {
-                throw new InvalidOperationException(app.GetName().Name + (launchers.Count == 0 ? " has no [Activity(MainLauncher = true)]" : " has several MainLauncher activities"));
-            }
-            return launchers[0];
-        }
-
-        private static Type FindResourceClass(Assembly app, Type appType)
-        {
-            var designer = app.GetCustomAttribute<Android.Runtime.ResourceDesignerAttribute>();
-            if (designer != null && app.GetType(designer.FullName) is Type named)
-            {
-                return named;
-            }
-            var candidates = SafeTypes(app).Where(t => t.Name == "Resource" && t.IsClass && t.DeclaringType == null && t.GetNestedTypes().Length > 0).ToList();
-            return candidates.OrderByDescending(t => appType.Namespace != null && t.Namespace != null && appType.Namespace.StartsWith(t.Namespace, StringComparison.Ordinal))
-                .ThenByDescending(t => t.GetNestedTypes().Length)
-                .FirstOrDefault();
-        }
-
-        private static IEnumerable<Type> SafeTypes(Assembly assembly)
+        internal static IEnumerable<Type> SafeTypes(Assembly assembly)
         {
             try
             {
@@ -371,119 +252,25 @@ namespace Android.App
             }
         }
 
-        private static (string res, string assets, string manifest) LocateFolders(Assembly app, string res, string assets)
-        {
-            string project = null;
-            if (res == null)
-            {
-                var name = app.GetName().Name;
-                var starts = new[] { Path.GetDirectoryName(app.Location), AppContext.BaseDirectory, System.Environment.CurrentDirectory }
-                    .Where(d => !string.IsNullOrEmpty(d)).Distinct().ToList();
-                foreach (var dir in starts)
-                {
-                    if (Directory.Exists(Path.Combine(dir, "Resources", "layout")) || Directory.Exists(Path.Combine(dir, "Resources", "values")))
-                    {
-                        project = dir;
-                        break;
-                    }
-                }
-                for (int s = 0; project == null && s < starts.Count; s++)
-                {
-                    for (var d = new DirectoryInfo(starts[s]); d != null && project == null; d = d.Parent)
-                    {
-                        if (File.Exists(Path.Combine(d.FullName, name + ".csproj")))
-                        {
-                            project = d.FullName;
-                            break;
-                        }
-                        try
-                        {
-                            foreach (var sub in d.GetDirectories())
-                            {
-                                if (File.Exists(Path.Combine(sub.FullName, name + ".csproj")))
-                                {
-                                    project = sub.FullName;
-                                    break;
-                                }
-                            }
-                        }
-                        catch (UnauthorizedAccessException)
-                        {
-                        }
-                    }
-                }
-                if (project != null)
-                {
-                    res = Path.Combine(project, "Resources");
-                }
-            }
-            else
-            {
-                project = Path.GetDirectoryName(Path.GetFullPath(res));
-            }
-            if (assets == null && project != null)
-            {
-                assets = Path.Combine(project, "Assets");
-            }
-            string manifest = null;
-            if (project != null)
-            {
-                manifest = new[] { Path.Combine(project, "Properties", "AndroidManifest.xml"), Path.Combine(project, "AndroidManifest.xml") }.FirstOrDefault(File.Exists);
-            }
-            return (res, assets, manifest);
-        }
-
-        private static void ReadManifest(string manifest, Assembly app)
-        {
-            PackageName = app.GetName().Name.ToLowerInvariant();
-            VersionName = "1.0";
-            VersionCode = 1;
-            if (manifest == null)
-            {
-                return;
-            }
-            var root = XDocument.Load(manifest).Root;
-            XNamespace android = "http://schemas.android.com/apk/res/android";
-            PackageName = (string)root.Attribute("package") ?? PackageName;
-            VersionName = (string)root.Attribute(android + "versionName") ?? VersionName;
-            if (int.TryParse((string)root.Attribute(android + "versionCode"), out var code))
-            {
-                VersionCode = code;
-            }
-        }
-
         #endregion
 
         #region The looper
 
         /// <summary>Runs posted work until idle or IdleTimeout; false when the app was still busy.</summary>
-        public static bool RunUntilIdle() => RunUntilIdle(IdleTimeout);
-
-        public static bool RunUntilIdle(TimeSpan timeout)
-        {
-            LastRunIdle = Looper.MainLooper.RunUntilIdle(timeout);
-            return LastRunIdle;
-        }
+        private static bool RunUntilIdle() => LastRunIdle = Looper.MainLooper.RunUntilIdle(IdleTimeout);
 
         /// <summary>Runs an action as app code on the looper's thread; exceptions it throws are recorded.</summary>
-        public static void OnLooper(Action action)
+        private static void OnLooper(Action action) => Looper.MainLooper.Run(() =>
         {
-            Looper.MainLooper.Run(() =>
+            try
             {
-                try
-                {
-                    action();
-                }
-                catch (DeviceInputException)
-                {
-                    throw;
-                }
-                catch (Exception e)
-                {
-                    RecordError(e);
-                }
-            });
-        }
+                action();
+            }
+            catch (Exception e) when (!(e is DeviceInputException))
+            {
+                RecordError(e);
+            }
+        });
 
         private static void Safe(Action action)
         {
@@ -499,10 +286,7 @@ namespace Android.App
 
         private static void RecordError(Exception e)
         {
-            if (e is TargetInvocationException t && t.InnerException != null)
-            {
-                e = t.InnerException;
-            }
+            e = (e as TargetInvocationException)?.InnerException ?? e;
             errors.Add(e);
             AddLog("E/AndroidRuntime: " + e);
         }
@@ -519,26 +303,6 @@ namespace Android.App
 
         #region Activities
 
-        internal static void DispatchLifecycle(Activity activity, ActivityState state, Bundle bundle)
-        {
-            if (Application == null)
-            {
-                return;
-            }
-            foreach (var c in Application.LifecycleCallbacks)
-            {
-                switch (state)
-                {
-                    case ActivityState.Created: c.OnActivityCreated(activity, bundle); break;
-                    case ActivityState.Started: c.OnActivityStarted(activity); break;
-                    case ActivityState.Resumed: c.OnActivityResumed(activity); break;
-                    case ActivityState.Paused: c.OnActivityPaused(activity); break;
-                    case ActivityState.Stopped: c.OnActivityStopped(activity); break;
-                    case ActivityState.Destroyed: c.OnActivityDestroyed(activity); break;
-                }
-            }
-        }
-
         /// <summary>Moves an activity through its lifecycle to a state, one step at a time.</summary>
         private static void Lifecycle(Activity a, ActivityState target)
         {
@@ -547,58 +311,23 @@ namespace Android.App
                 switch (a.State)
                 {
                     case ActivityState.Initialized:
-                        a.State = ActivityState.Created;
-                        a.PerformCreate(null);
+                        a.Perform(ActivityState.Created);
                         break;
                     case ActivityState.Created:
-                        if (target == ActivityState.Destroyed)
-                        {
-                            a.State = ActivityState.Destroyed;
-                            a.PerformDestroy();
-                            break;
-                        }
-                        a.State = ActivityState.Started;
-                        a.PerformStart();
-                        a.PerformPostCreate(null);
+                        a.Perform(target == ActivityState.Destroyed ? ActivityState.Destroyed : ActivityState.Started);
                         break;
                     case ActivityState.Started:
-                        if (target == ActivityState.Stopped || target == ActivityState.Destroyed)
-                        {
-                            a.State = ActivityState.Stopped;
-                            a.PerformStop();
-                            break;
-                        }
-                        a.State = ActivityState.Resumed;
-                        a.PerformResume();
+                        a.Perform(target == ActivityState.Stopped || target == ActivityState.Destroyed ? ActivityState.Stopped : ActivityState.Resumed);
                         break;
                     case ActivityState.Resumed:
-                        a.State = ActivityState.Paused;
-                        a.PerformPause();
+                        a.Perform(ActivityState.Paused);
                         break;
                     case ActivityState.Paused:
-                        if (target == ActivityState.Resumed)
-                        {
-                            a.State = ActivityState.Resumed;
-                            a.PerformResume();
-                            break;
-                        }
-                        a.State = ActivityState.Stopped;
-                        a.PerformStop();
+                        a.Perform(target == ActivityState.Resumed ? ActivityState.Resumed : ActivityState.Stopped);
                         break;
                     case ActivityState.Stopped:
-                        if (target == ActivityState.Destroyed)
-                        {
-                            a.State = ActivityState.Destroyed;
-                            a.PerformDestroy();
-                            foreach (var d in dialogs.Where(d => d.Context == a).ToList())
-                            {
-                                d.Dismiss();
-                            }
-                            break;
-                        }
-                        a.State = ActivityState.Started;
-                        a.PerformRestart();
-                        a.PerformStart();
+                        a.Perform(target == ActivityState.Destroyed ? ActivityState.Destroyed : ActivityState.Started);
+                        dialogs.RemoveAll(d => d.Context == a && a.State == ActivityState.Destroyed);
                         break;
                     default:
                         return;
@@ -607,12 +336,8 @@ namespace Android.App
         }
 
         /// <summary>Context.StartActivity and StartActivityForResult end here.</summary>
-        public static void StartActivity(Context from, Intent intent, int? requestCode, object resultTarget)
+        internal static void StartActivity(Context from, Intent intent, int? requestCode, object resultTarget)
         {
-            if (intent == null)
-            {
-                throw new ArgumentNullException(nameof(intent));
-            }
             var caller = from as Activity ?? (resultTarget as Android.Support.V4.App.Fragment)?.Activity ?? CurrentActivity;
             if (intent.Component == null)
             {
@@ -623,134 +348,93 @@ namespace Android.App
             {
                 throw new ActivityNotFoundException("Unable to find explicit activity class " + intent.Component.FullName);
             }
-            Looper.MainLooper.Post(() => LaunchActivity(intent, requestCode, resultTarget, caller));
+            Looper.MainLooper.Post(() => LaunchActivity(intent, requestCode, resultTarget));
         }
 
-        private static void LaunchActivity(Intent intent, int? requestCode, object resultTarget, Activity caller)
+        private static void LaunchActivity(Intent intent, int? requestCode, object resultTarget)
         {
             var previous = stack.LastOrDefault(r => !r.Activity.IsFinishing);
-            var attribute = intent.Component.GetCustomAttribute<ActivityAttribute>();
-            if (previous != null && previous.Activity.GetType() == intent.Component &&
-                ((intent.Flags & ActivityFlags.SingleTop) != 0 || attribute?.LaunchMode == LaunchMode.SingleTop))
-            {
-                previous.Activity.PerformNewIntent(intent);
-                return;
-            }
-            var activity = Create<Activity>(intent.Component);
+            var activity = (Activity)Activator.CreateInstance(intent.Component);
             activity.Intent = intent;
-            activity.AttachBase(Application);
-            var record = new ActivityRecord
-            {
-                Activity = activity,
-                Attribute = attribute,
-                ResultTarget = requestCode.HasValue ? resultTarget : null,
-                RequestCode = requestCode ?? -1,
-                Caller = caller,
-            };
             var others = stack.ToList();
-            if (previous != null && previous.Activity.State == ActivityState.Resumed)
+            if (previous?.Activity.State == ActivityState.Resumed)
             {
                 Lifecycle(previous.Activity, ActivityState.Paused);
             }
-            stack.Add(record);
-            Lifecycle(activity, ActivityState.Resumed);
-            var clearTask = (intent.Flags & ActivityFlags.ClearTask) != 0 && (intent.Flags & ActivityFlags.NewTask) != 0;
-            var clearTop = (intent.Flags & ActivityFlags.ClearTop) != 0;
-            foreach (var other in others)
+            stack.Add(new ActivityRecord
             {
-                var a = other.Activity;
-                if (a.State == ActivityState.Destroyed)
+                Activity = activity,
+                NoHistory = intent.Component.GetCustomAttribute<ActivityAttribute>()?.NoHistory == true,
+                ResultTarget = requestCode.HasValue ? resultTarget : null,
+                RequestCode = requestCode ?? -1,
+            });
+            Lifecycle(activity, ActivityState.Resumed);
+            foreach (var other in others.Where(o => o.Activity.State != ActivityState.Destroyed))
+            {
+                if (other.Activity.IsFinishing || other.NoHistory && other == previous)
                 {
-                    continue;
-                }
-                if (clearTask || clearTop && a.GetType() == activity.GetType() || a.IsFinishing || other.Attribute?.NoHistory == true && other == previous)
-                {
-                    a.IsFinishing = true;
-                    Lifecycle(a, ActivityState.Destroyed);
+                    other.Activity.IsFinishing = true;
+                    Lifecycle(other.Activity, ActivityState.Destroyed);
                     stack.Remove(other);
                 }
                 else if (other == previous)
                 {
-                    Lifecycle(a, ActivityState.Stopped);
+                    Lifecycle(other.Activity, ActivityState.Stopped);
                 }
             }
         }
 
         /// <summary>Activity.Finish ends here: the activity goes on the looper, the one below comes back.</summary>
-        public static void FinishActivity(Activity activity)
+        internal static void FinishActivity(Activity activity)
         {
-            if (activity.IsFinishing)
+            if (!activity.IsFinishing)
             {
-                return;
-            }
-            activity.IsFinishing = true;
-            Looper.MainLooper.Post(() => CompleteFinish(activity));
-        }
-
-        internal static void FinishAll()
-        {
-            foreach (var r in stack.ToList())
-            {
-                FinishActivity(r.Activity);
+                activity.IsFinishing = true;
+                Looper.MainLooper.Post(() => CompleteFinish(activity));
             }
         }
 
         private static void CompleteFinish(Activity activity)
         {
             var record = stack.FirstOrDefault(r => r.Activity == activity);
-            if (record == null || activity.State == ActivityState.Destroyed)
+            if (record != null && activity.State != ActivityState.Destroyed)
             {
-                stack.Remove(record);
-                return;
-            }
-            var wasOnTop = stack.LastOrDefault(r => r.Activity.State != ActivityState.Destroyed) == record;
-            if (activity.State == ActivityState.Resumed)
-            {
-                Lifecycle(activity, ActivityState.Paused);
-            }
-            if (wasOnTop)
-            {
-                var below = stack.LastOrDefault(r => r != record && !r.Activity.IsFinishing);
+                var below = stack.LastOrDefault(r => r.Activity.State != ActivityState.Destroyed) == record ? stack.LastOrDefault(r => r != record && !r.Activity.IsFinishing) : null;
+                if (activity.State == ActivityState.Resumed)
+                {
+                    Lifecycle(activity, ActivityState.Paused);
+                }
                 if (below != null)
                 {
                     if (record.ResultTarget != null)
                     {
-                        DeliverResult(record.ResultTarget, record.RequestCode, activity.ResultCode, activity.ResultData);
+                        DeliverResult(record.ResultTarget, record.RequestCode, Result.Canceled, null);
                     }
                     if (PendingPicker == null && PendingPermission == null)
                     {
                         Lifecycle(below.Activity, ActivityState.Resumed);
                     }
                 }
+                Lifecycle(activity, ActivityState.Destroyed);
             }
-            Lifecycle(activity, ActivityState.Destroyed);
             stack.Remove(record);
         }
 
         private static void DeliverResult(object target, int requestCode, Result resultCode, Intent data)
         {
-            switch (target)
-            {
-                case Android.Support.V4.App.Fragment fragment:
-                    fragment.OnActivityResult(requestCode, resultCode, data);
-                    break;
-                case Activity activity:
-                    activity.PerformActivityResult(requestCode, resultCode, data);
-                    break;
-            }
+            (target as Android.Support.V4.App.Fragment)?.OnActivityResult(requestCode, resultCode, data);
+            (target as Activity)?.PerformActivityResult(requestCode, resultCode, data);
         }
 
         private static void StartExternal(Activity caller, Intent intent, int? requestCode, object resultTarget)
         {
-            intents.Add(new StartedIntent(intent, caller?.GetType().Name, requestCode));
+            intents.Add(new StartedIntent(intent, caller?.GetType().Name));
             var action = intent.Target.Action;
-            var isPicker = action == Intent.ActionGetContent || action == Intent.ActionPick || action == Intent.ActionOpenDocument
-                || action == Android.Provider.MediaStore.ActionImageCapture || action == Android.Provider.MediaStore.ActionVideoCapture;
             if (!requestCode.HasValue)
             {
                 return;
             }
-            if (isPicker)
+            if (action == Intent.ActionGetContent || action == Android.Provider.MediaStore.ActionImageCapture)
             {
                 PendingPicker = new PendingRequest(caller, resultTarget ?? caller, requestCode.Value, null, intent);
                 Looper.MainLooper.Post(() =>
@@ -767,21 +451,15 @@ namespace Android.App
             }
         }
 
-        internal static void RecordIntent(Context from, Intent intent, string kind)
-        {
-            intents.Add(new StartedIntent(intent, (from as Activity)?.GetType().Name ?? kind, null));
-        }
-
         #endregion
 
         #region Permissions
 
-        public static bool IsPermissionGranted(string permission) => granted.Contains(permission);
+        internal static bool IsPermissionGranted(string permission) => granted.Contains(permission);
 
-        /// <summary>Activity/Fragment.RequestPermissions and ActivityCompat.RequestPermissions end here.</summary>
-        public static void RequestPermissions(Activity activity, object target, string[] permissions, int requestCode)
+        /// <summary>Activity/Fragment.RequestPermissions end here.</summary>
+        internal static void RequestPermissions(Activity activity, object target, string[] permissions, int requestCode)
         {
-            permissions = permissions ?? new string[0];
             if (permissions.All(granted.Contains))
             {
                 Looper.MainLooper.Post(() => DeliverPermissions(target, requestCode, permissions));
@@ -800,87 +478,44 @@ namespace Android.App
         private static void DeliverPermissions(object target, int requestCode, string[] permissions)
         {
             var results = permissions.Select(p => granted.Contains(p) ? Permission.Granted : Permission.Denied).ToArray();
-            switch (target)
-            {
-                case Android.Support.V4.App.Fragment fragment:
-                    fragment.OnRequestPermissionsResult(requestCode, permissions, results);
-                    break;
-                case Activity activity:
-                    activity.OnRequestPermissionsResult(requestCode, permissions, results);
-                    break;
-            }
-        }
-
-        private static string GrantsFile => Path.Combine(DataFolder, "device", "permissions.json");
-
-        private static void LoadGrants()
-        {
-            granted.Clear();
-            if (File.Exists(GrantsFile))
-            {
-                foreach (var p in JsonSerializer.Deserialize<string[]>(File.ReadAllText(GrantsFile)) ?? new string[0])
-                {
-                    granted.Add(p);
-                }
-            }
-        }
-
-        private static void SaveGrants()
-        {
-            Directory.CreateDirectory(Path.GetDirectoryName(GrantsFile));
-            File.WriteAllText(GrantsFile, JsonSerializer.Serialize(granted.OrderBy(p => p, StringComparer.Ordinal).ToArray()));
+            (target as Android.Support.V4.App.Fragment)?.OnRequestPermissionsResult(requestCode, permissions, results);
+            (target as Activity)?.OnRequestPermissionsResult(requestCode, permissions, results);
         }
 
         #endregion
 
         #region Services, dialogs, toasts, storage
 
-        internal static Java.Lang.Object GetSystemService(Context context, string name)
+        internal static Java.Lang.Object GetSystemService(string name)
         {
-            switch (name)
+            if (!services.TryGetValue(name, out var service))
             {
-                case Context.LayoutInflaterService:
-                    return new LayoutInflater(context);
-                case Context.ConnectivityService:
-                case Context.InputMethodService:
-                case Context.ClipboardService:
-                    if (!services.TryGetValue(name, out var service))
-                    {
-                        service = name == Context.ConnectivityService ? new Android.Net.ConnectivityManager()
-                            : name == Context.InputMethodService ? new Android.Views.InputMethods.InputMethodManager()
-                            : (Java.Lang.Object)new ClipboardManager();
-                        services[name] = service;
-                    }
-                    return service;
-                default:
-                    return null;
+                service = name == Context.ConnectivityService ? new Android.Net.ConnectivityManager()
+                    : name == Context.InputMethodService ? new Android.Views.InputMethods.InputMethodManager() : (Java.Lang.Object)null;
+                services[name] = service;
             }
+            return service;
         }
 
-        internal static void ShowDialog(Dialog dialog)
-        {
-            dialogs.Remove(dialog);
-            dialogs.Add(dialog);
-        }
+        internal static void ShowDialog(Dialog dialog) => dialogs.Add(dialog);
 
         internal static void RemoveDialog(Dialog dialog) => dialogs.Remove(dialog);
 
         internal static void AddToast(string text) => toasts.Add(text ?? string.Empty);
 
         /// <summary>A folder of the app's storage inside the data folder (made if missing).</summary>
-        public static Java.IO.File AppFolder(string relative)
+        internal static Java.IO.File AppFolder(string relative)
         {
             var path = Path.Combine(DataFolder, relative);
             Directory.CreateDirectory(path);
             return new Java.IO.File(path);
         }
 
-        public static ISharedPreferences Preferences(string name)
+        internal static ISharedPreferences Preferences(string name)
         {
             if (!preferences.TryGetValue(name, out var p))
             {
-                p = new JsonSharedPreferences(Path.Combine(DataFolder, "shared_prefs", name + ".json"));
-                preferences[name] = p;
+                preferences[name] = p = new JsonSharedPreferences(Path.Combine(DataFolder, "shared_prefs", name + ".json"));
             }
             return p;
         }
@@ -896,17 +531,11 @@ namespace Android.App
             return Input(() => Touch(v));
         }
 
-        /// <summary>Taps a view.</summary>
-        public static bool Tap(View view) => Input(() => Touch(view));
-
-        /// <summary>Taps item number (from 1) of a list (RecyclerView, ListView, Spinner ...) found by id name.</summary>
+        /// <summary>Taps item number (from 1) of a list found by id name.</summary>
         public static bool TapItem(string list, int number)
         {
             var v = FindView(list);
-            if (!(v is IItemList items))
-            {
-                throw new DeviceInputException(list + " is a " + v.GetType().Name + ", not a list");
-            }
+            var items = v as IItemList ?? throw new DeviceInputException(list + " is a " + v.GetType().Name + ", not a list");
             if (number < 1 || number > items.ItemCount)
             {
                 throw new DeviceInputException(list + " has " + items.ItemCount + " items, no item " + number);
@@ -918,29 +547,15 @@ namespace Android.App
         public static bool Type(string view, string text)
         {
             var v = FindView(view);
-            if (v is Android.Support.Design.Widget.TextInputLayout til && til.EditText != null)
-            {
-                v = til.EditText;
-            }
+            v = (v as Android.Support.Design.Widget.TextInputLayout)?.EditText ?? v;
             switch (v)
             {
                 case Android.Support.V7.Widget.SearchView search:
-                    return Input(() =>
-                    {
-                        search.RequestFocus();
-                        search.SetQuery(text, false);
-                    });
-                case EditText edit:
-                    if (!edit.Enabled)
-                    {
-                        throw new DeviceInputException(view + " is disabled");
-                    }
-                    return Input(() =>
-                    {
-                        edit.RequestFocus();
-                        edit.Text = text;
-                        edit.SetSelection(text.Length);
-                    });
+                    return Input(() => search.SetQuery(text, false));
+                case EditText edit when edit.Enabled:
+                    return Input(() => edit.Text = text);
+                case EditText _:
+                    throw new DeviceInputException(view + " is disabled");
                 default:
                     throw new DeviceInputException(view + " is a " + v.GetType().Name + ": nothing can be typed into it");
             }
@@ -954,8 +569,8 @@ namespace Android.App
             {
                 case Android.Support.V7.Widget.SearchView search:
                     return Input(() => search.SetQuery(search.Query, true));
-                case TextView text:
-                    return Input(() => text.OnEditorAction(text.ImeOptions == Android.Views.InputMethods.ImeAction.Unspecified ? Android.Views.InputMethods.ImeAction.Done : text.ImeOptions));
+                case TextView _:
+                    return Input(() => { });
                 default:
                     throw new DeviceInputException(view + " is a " + v.GetType().Name + ", not a text field");
             }
@@ -971,11 +586,8 @@ namespace Android.App
             }
             var item = items.FirstOrDefault(i => i.IdName == titleOrId)
                 ?? items.FirstOrDefault(i => string.Equals(i.ShownText?.Trim(), titleOrId.Trim(), StringComparison.OrdinalIgnoreCase))
-                ?? items.FirstOrDefault(i => string.Equals(i.IdName, titleOrId, StringComparison.OrdinalIgnoreCase));
-            if (item == null)
-            {
-                throw new DeviceInputException("no bottom-navigation item \"" + titleOrId + "\"; there are: " + string.Join(", ", items.Select(i => i.ShownText + " (" + i.IdName + ")")));
-            }
+                ?? items.FirstOrDefault(i => string.Equals(i.IdName, titleOrId, StringComparison.OrdinalIgnoreCase))
+                ?? throw new DeviceInputException("no bottom-navigation item \"" + titleOrId + "\"; there are: " + string.Join(", ", items.Select(i => i.ShownText + " (" + i.IdName + ")")));
             return Input(() => Touch(item));
         }
 
@@ -987,11 +599,8 @@ namespace Android.App
             {
                 throw new DeviceInputException("no tabs are on the screen" + DialogHint);
             }
-            var tab = tabs.FirstOrDefault(t => string.Equals(t.ShownText?.Trim(), title.Trim(), StringComparison.OrdinalIgnoreCase));
-            if (tab == null)
-            {
-                throw new DeviceInputException("no tab \"" + title + "\"; there are: " + string.Join(", ", tabs.Select(t => t.ShownText)));
-            }
+            var tab = tabs.FirstOrDefault(t => string.Equals(t.ShownText?.Trim(), title.Trim(), StringComparison.OrdinalIgnoreCase))
+                ?? throw new DeviceInputException("no tab \"" + title + "\"; there are: " + string.Join(", ", tabs.Select(t => t.ShownText)));
             return Input(() => Touch(tab));
         }
 
@@ -999,7 +608,9 @@ namespace Android.App
         public static bool Swipe(string view, SwipeDirection direction)
         {
             var v = FindView(view);
-            return Input(() => Gesture(v, direction));
+            var horizontal = direction == SwipeDirection.Left ? -800 : direction == SwipeDirection.Right ? 800 : 0;
+            var vertical = direction == SwipeDirection.Up ? -1200 : direction == SwipeDirection.Down ? 1200 : 0;
+            return Input(() => Dispatch(v, horizontal, vertical));
         }
 
         /// <summary>The back key: closes a dialog, cancels a waiting picker or permission, else the activity's OnBackPressed.</summary>
@@ -1011,26 +622,25 @@ namespace Android.App
             }
             return Input(() =>
             {
-                var dialog = CurrentDialog;
-                if (dialog != null)
+                if (CurrentDialog != null)
                 {
-                    if (dialog.Cancelable)
+                    if (CurrentDialog.Cancelable)
                     {
-                        dialog.Cancel();
+                        CurrentDialog.Cancel();
                     }
-                    return;
                 }
-                if (PendingPicker != null)
+                else if (PendingPicker != null)
                 {
                     AnswerPicker(null);
-                    return;
                 }
-                if (PendingPermission != null)
+                else if (PendingPermission != null)
                 {
                     AnswerPermission(false);
-                    return;
                 }
-                CurrentActivity?.OnBackPressed();
+                else
+                {
+                    CurrentActivity?.OnBackPressed();
+                }
             });
         }
 
@@ -1049,14 +659,9 @@ namespace Android.App
 
         public static bool Deny() => AnswerPermissionInput(false);
 
-        private static bool AnswerPermissionInput(bool grant)
-        {
-            if (PendingPermission == null)
-            {
-                throw new DeviceInputException("no permission request is waiting");
-            }
-            return Input(() => AnswerPermission(grant));
-        }
+        private static bool AnswerPermissionInput(bool grant) => PendingPermission == null
+            ? throw new DeviceInputException("no permission request is waiting")
+            : Input(() => AnswerPermission(grant));
 
         private static void AnswerPermission(bool grant)
         {
@@ -1064,11 +669,10 @@ namespace Android.App
             PendingPermission = null;
             if (grant)
             {
-                foreach (var permission in p.Permissions)
-                {
-                    granted.Add(permission);
-                }
-                SaveGrants();
+                granted.UnionWith(p.Permissions);
+                var file = Path.Combine(DataFolder, "device", "permissions.json");
+                Directory.CreateDirectory(Path.GetDirectoryName(file));
+                File.WriteAllText(file, JsonSerializer.Serialize(granted.OrderBy(x => x, StringComparer.Ordinal).ToArray()));
             }
             DeliverPermissions(p.Target, p.RequestCode, p.Permissions);
             if (p.Activity != null && p.Activity.State == ActivityState.Paused && p.Activity == CurrentActivity)
@@ -1084,14 +688,10 @@ namespace Android.App
             {
                 throw new DeviceInputException("no picker is waiting for a file");
             }
-            string full = null;
-            if (path != null)
+            var full = path == null ? null : Path.GetFullPath(path);
+            if (full != null && !File.Exists(full))
             {
-                full = Path.GetFullPath(path);
-                if (!File.Exists(full))
-                {
-                    throw new DeviceInputException("no such file: " + full);
-                }
+                throw new DeviceInputException("no such file: " + full);
             }
             return Input(() => AnswerPicker(full));
         }
@@ -1100,32 +700,16 @@ namespace Android.App
         {
             var p = PendingPicker;
             PendingPicker = null;
-            Result result = Result.Canceled;
             Intent data = null;
-            if (path != null)
+            if (path != null && p.Intent.Target.Action == Android.Provider.MediaStore.ActionImageCapture)
             {
-                result = Result.Ok;
-                var target = p.Intent.Target;
-                if (target.Action == Android.Provider.MediaStore.ActionImageCapture || target.Action == Android.Provider.MediaStore.ActionVideoCapture)
-                {
-                    if (target.GetParcelableExtra(Android.Provider.MediaStore.ExtraOutput) is Android.Net.Uri output && output.LocalPath != null)
-                    {
-                        Directory.CreateDirectory(Path.GetDirectoryName(output.LocalPath));
-                        File.Copy(path, output.LocalPath, true);
-                    }
-                    else
-                    {
-                        data = new Intent();
-                        data.PutExtra("data", Android.Graphics.BitmapFactory.DecodeFile(path));
-                    }
-                }
-                else
-                {
-                    data = new Intent();
-                    data.SetData(Android.Net.Uri.FromFile(new Java.IO.File(path)));
-                }
+                data = new Intent().PutExtra("data", Android.Graphics.BitmapFactory.DecodeFile(path));
             }
-            DeliverResult(p.Target, p.RequestCode, result, data);
+            else if (path != null)
+            {
+                data = new Intent().SetData(Android.Net.Uri.FromFile(new Java.IO.File(path)));
+            }
+            DeliverResult(p.Target, p.RequestCode, path != null ? Result.Ok : Result.Canceled, data);
             if (p.Activity != null && p.Activity == CurrentActivity && p.Activity.State != ActivityState.Destroyed)
             {
                 Lifecycle(p.Activity, ActivityState.Resumed);
@@ -1136,32 +720,23 @@ namespace Android.App
         public static bool SetNetwork(bool on) => Input(() => NetworkAvailable = on);
 
         /// <summary>The page in a web view follows a link or redirect to url.</summary>
-        public static bool Navigate(string webView, string url)
-        {
-            var w = FindWebView(webView);
-            return Input(() => w.NavigateFromPage(url));
-        }
+        public static bool Navigate(string webView, string url) => WebViewInput(webView, w => w.NavigateFromPage(url));
 
         /// <summary>The page in a web view loads a resource (OnLoadResource).</summary>
-        public static bool PageResource(string webView, string url)
-        {
-            var w = FindWebView(webView);
-            return Input(() => w.LoadResourceFromPage(url));
-        }
+        public static bool PageResource(string webView, string url) => WebViewInput(webView, w => w.LoadResourceFromPage(url));
 
         /// <summary>The page in a web view asks for a file (OnShowFileChooser).</summary>
-        public static bool PageFileChooser(string webView)
-        {
-            var w = FindWebView(webView);
-            return Input(() => w.ShowFileChooserFromPage(null));
-        }
+        public static bool PageFileChooser(string webView) => WebViewInput(webView, w => w.ShowFileChooserFromPage());
 
         /// <summary>The page in a web view asks for the microphone ("audio") or camera ("video").</summary>
-        public static bool PagePermission(string webView, string resource)
+        public static bool PagePermission(string webView, string resource) => WebViewInput(webView, w => w.AskPermissionFromPage(resource == "video" || resource == "camera"
+            ? Android.Webkit.PermissionRequest.ResourceVideoCapture : Android.Webkit.PermissionRequest.ResourceAudioCapture));
+
+        private static bool WebViewInput(string name, Action<Android.Webkit.WebView> action)
         {
-            var w = FindWebView(webView);
-            var r = resource == "video" || resource == "camera" ? Android.Webkit.PermissionRequest.ResourceVideoCapture : Android.Webkit.PermissionRequest.ResourceAudioCapture;
-            return Input(() => w.AskPermissionFromPage(r));
+            var v = FindView(name);
+            var w = v as Android.Webkit.WebView ?? throw new DeviceInputException(name + " is a " + v.GetType().Name + ", not a web view");
+            return Input(() => action(w));
         }
 
         /// <summary>Lets the app run for a while (timers, downloads), then until idle.</summary>
@@ -1174,12 +749,6 @@ namespace Android.App
                 System.Threading.Thread.Sleep(20);
             }
             return RunUntilIdle();
-        }
-
-        private static Android.Webkit.WebView FindWebView(string name)
-        {
-            var v = FindView(name);
-            return v as Android.Webkit.WebView ?? throw new DeviceInputException(name + " is a " + v.GetType().Name + ", not a web view");
         }
 
         private static bool Input(Action action)
@@ -1196,45 +765,10 @@ namespace Android.App
 
         #region Finding views and gestures
 
-        /// <summary>The roots of what is on the screen: the open dialog's content, else the current activity's.</summary>
-        public static IEnumerable<View> ScreenRoots()
-        {
-            var dialog = CurrentDialog;
-            if (dialog != null)
-            {
-                return dialog.CustomContent != null ? new[] { dialog.CustomContent } : new View[0];
-            }
-            var activity = CurrentActivity;
-            return activity == null ? new View[0] : new[] { (View)activity.Window.Content };
-        }
+        /// <summary>The views on the screen, in tree order: none under an open dialog, else the current activity's.</summary>
+        private static IEnumerable<View> ScreenViews() => CurrentDialog == null && CurrentActivity != null ? Visible(CurrentActivity.Window.Content) : Enumerable.Empty<View>();
 
-        /// <summary>The views on the screen, in tree order.</summary>
-        public static IEnumerable<View> ScreenViews()
-        {
-            foreach (var root in ScreenRoots())
-            {
-                foreach (var v in Visible(root))
-                {
-                    yield return v;
-                }
-            }
-        }
-
-        private static IEnumerable<View> Visible(View v)
-        {
-            if (!v.IsOnScreen)
-            {
-                yield break;
-            }
-            yield return v;
-            foreach (var child in v.ScreenChildren.ToList())
-            {
-                foreach (var x in Visible(child))
-                {
-                    yield return x;
-                }
-            }
-        }
+        private static IEnumerable<View> Visible(View v) => v.IsOnScreen ? v.ScreenChildren.ToList().SelectMany(Visible).Prepend(v) : Enumerable.Empty<View>();
 
         private static string DialogHint => CurrentDialog != null ? " (a dialog is open: " + CurrentDialog.DescribeDialog() + "; answer it or press back)" : string.Empty;
 
@@ -1252,22 +786,16 @@ namespace Android.App
                 index = n;
                 name = name.Substring(0, hash);
             }
+            bool Same(string s) => string.Equals(s?.Trim(), name.Trim(), StringComparison.OrdinalIgnoreCase);
             var views = ScreenViews().ToList();
             var matches = views.Where(v => v.IdName == name).ToList();
-            if (matches.Count == 0)
-            {
-                matches = views.Where(v => string.Equals(v.IdName, name, StringComparison.OrdinalIgnoreCase)).ToList();
-            }
-            if (matches.Count == 0)
-            {
-                matches = views.Where(v => string.Equals(v.ShownText?.Trim(), name.Trim(), StringComparison.OrdinalIgnoreCase)
-                    || string.Equals(v.ContentDescription?.Trim(), name.Trim(), StringComparison.OrdinalIgnoreCase)).ToList();
-            }
+            matches = matches.Count > 0 ? matches : views.Where(v => string.Equals(v.IdName, name, StringComparison.OrdinalIgnoreCase)).ToList();
+            matches = matches.Count > 0 ? matches : views.Where(v => Same(v.ShownText) || Same(v.ContentDescription)).ToList();
             if (matches.Count >= index)
             {
                 return matches[index - 1];
             }
-            var hidden = ScreenRoots().SelectMany(r => r.SelfAndDescendants()).FirstOrDefault(v => v.IdName == name);
+            var hidden = CurrentDialog == null ? CurrentActivity?.Window.Content.SelfAndDescendants().FirstOrDefault(v => v.IdName == name) : null;
             if (hidden != null)
             {
                 throw new DeviceInputException(name + " is not on the screen (" + (hidden.IsShown ? "moved off or inside a hidden page" : "hidden") + ")" + DialogHint);
@@ -1276,18 +804,7 @@ namespace Android.App
         }
 
         /// <summary>A tap on a view: touch down and up where it is, through its parents as on a phone.</summary>
-        public static void Touch(View view) => Dispatch(view, 0, 0);
-
-        private static void Gesture(View view, SwipeDirection direction)
-        {
-            switch (direction)
-            {
-                case SwipeDirection.Left: Dispatch(view, -800, 0); break;
-                case SwipeDirection.Right: Dispatch(view, 800, 0); break;
-                case SwipeDirection.Up: Dispatch(view, 0, -1200); break;
-                default: Dispatch(view, 0, 1200); break;
-            }
-        }
+        internal static void Touch(View view) => Dispatch(view, 0, 0);
 
         private static void Dispatch(View target, float dx, float dy)
         {
@@ -1298,56 +815,35 @@ namespace Android.App
             }
             float x0 = dx < 0 ? 940 : dx > 0 ? 140 : 540;
             float y0 = dy < 0 ? 1600 : dy > 0 ? 300 : 960;
-            var events = new List<MotionEvent> { MotionEvent.Obtain(0, 0, MotionEventActions.Down, x0, y0, MetaKeyStates.None) };
-            if (dx != 0 || dy != 0)
+            var moves = dx != 0 || dy != 0;
+            var events = new List<MotionEvent> { new MotionEvent(0, MotionEventActions.Down, x0, y0) };
+            for (int i = 1; moves && i <= 3; i++)
             {
-                for (int i = 1; i <= 3; i++)
-                {
-                    events.Add(MotionEvent.Obtain(0, i * 30, MotionEventActions.Move, x0 + dx * i / 3, y0 + dy * i / 3, MetaKeyStates.None));
-                }
+                events.Add(new MotionEvent(i * 30, MotionEventActions.Move, x0 + dx * i / 3, y0 + dy * i / 3));
             }
-            events.Add(MotionEvent.Obtain(0, dx != 0 || dy != 0 ? 100 : 60, MotionEventActions.Up, x0 + dx, y0 + dy, MetaKeyStates.None));
+            events.Add(new MotionEvent(moves ? 100 : 60, MotionEventActions.Up, x0 + dx, y0 + dy));
 
             foreach (var vg in path.OfType<ViewGroup>())
             {
-                vg.RequestDisallowInterceptTouchEventSilently(false);
+                vg.DisallowIntercept = false;
             }
-            View handler = null;
             var down = events[0];
-            for (int i = 0; i < path.Count - 1 && handler == null; i++)
+            View handler = path.Take(path.Count - 1).OfType<ViewGroup>().FirstOrDefault(vg => vg.OnInterceptTouchEvent(down));
+            if (handler != null)
             {
-                if (path[i] is ViewGroup vg && vg.OnInterceptTouchEvent(down))
-                {
-                    handler = vg;
-                    vg.DispatchTouchEvent(down);
-                }
+                handler.DispatchTouchEvent(down);
             }
-            if (handler == null)
+            else
             {
-                for (int i = path.Count - 1; i >= 0; i--)
-                {
-                    if (path[i].DispatchTouchEvent(down))
-                    {
-                        handler = path[i];
-                        break;
-                    }
-                }
+                handler = Enumerable.Reverse(path).FirstOrDefault(v => v.DispatchTouchEvent(down));
             }
-            if (handler == null)
+            foreach (var e in handler == null ? new List<MotionEvent>() : events.Skip(1))
             {
-                return;
-            }
-            foreach (var e in events.Skip(1))
-            {
-                var handlerIndex = path.IndexOf(handler);
-                for (int i = 0; i < handlerIndex; i++)
+                var thief = path.Take(path.IndexOf(handler)).OfType<ViewGroup>().FirstOrDefault(vg => !vg.DisallowIntercept && vg.OnInterceptTouchEvent(e));
+                if (thief != null)
                 {
-                    if (path[i] is ViewGroup vg && !vg.DisallowIntercept && vg.OnInterceptTouchEvent(e))
-                    {
-                        handler.DispatchTouchEvent(e.WithAction(MotionEventActions.Cancel));
-                        handler = vg;
-                        break;
-                    }
+                    handler.DispatchTouchEvent(new MotionEvent(e.EventTime, MotionEventActions.Cancel, e.GetX(), e.GetY()));
+                    handler = thief;
                 }
                 handler.DispatchTouchEvent(e);
             }
@@ -1357,7 +853,7 @@ namespace Android.App
 
         #region The screen
 
-        /// <summary>The screen as text; toasts, intents, errors and log lines are shown once.</summary>
+        /// <summary>The screen as text; toasts, intents and errors are shown once.</summary>
         public static string DescribeScreen()
         {
             var text = ScreenWriter.Write(toasts.Skip(shownToasts).ToList(), intents.Skip(shownIntents).ToList(), errors.Skip(shownErrors).ToList());
@@ -1368,7 +864,7 @@ namespace Android.App
         }
 
         /// <summary>The log lines written since the last call.</summary>
-        public static IReadOnlyList<string> NewLogLines()
+        internal static IReadOnlyList<string> NewLogLines()
         {
             lock (log)
             {

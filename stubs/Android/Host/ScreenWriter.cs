@@ -67,10 +67,6 @@ namespace Android.App
             foreach (var dialog in AndroidHost.Dialogs)
             {
                 sb.AppendLine("-- dialog: " + dialog.DescribeDialog());
-                if (dialog.CustomContent != null)
-                {
-                    WriteTree(sb, dialog.CustomContent, 1, null);
-                }
             }
             if (AndroidHost.PendingPermission != null)
             {
@@ -96,14 +92,6 @@ namespace Android.App
             {
                 sb.AppendLine("-- busy: the app was still working after " + AndroidHost.IdleTimeout.TotalSeconds + "s (outstanding: " + Android.OS.Looper.MainLooper.OutstandingOperations + ")");
             }
-            return sb.ToString();
-        }
-
-        /// <summary>The lines for a view and what is under it, as the screen shows them.</summary>
-        public static string DescribeTree(View root)
-        {
-            var sb = new StringBuilder();
-            WriteTree(sb, root, 0, null);
             return sb.ToString();
         }
 
@@ -135,7 +123,7 @@ namespace Android.App
                 {
                     parts.Add("[disabled]");
                 }
-                if (view.BackgroundFromCode && view.Background != null)
+                if (view.Background != null)
                 {
                     parts.Add("bg=" + view.Background.Description);
                 }

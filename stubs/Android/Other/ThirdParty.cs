@@ -23,9 +23,6 @@ namespace ZXing.Mobile
     /// <summary>Renders the encoded matrix into a Bitmap, black on white; its description names the content.</summary>
     public class BitmapRenderer : IBarcodeRenderer<Bitmap>
     {
-        public Color Foreground { get; set; } = Color.Black;
-        public Color Background { get; set; } = Color.White;
-
         public Bitmap Render(BitMatrix matrix, BarcodeFormat format, string content) => Render(matrix, format, content, null);
 
         public Bitmap Render(BitMatrix matrix, BarcodeFormat format, string content, EncodingOptions options)
@@ -37,12 +34,10 @@ namespace ZXing.Mobile
             {
                 for (int x = 0; x < width; x++)
                 {
-                    pixels[y * width + x] = matrix[x, y] ? Foreground.ToArgb() : Background.ToArgb();
+                    pixels[y * width + x] = matrix[x, y] ? Color.Black.ToArgb() : Color.White.ToArgb();
                 }
             }
-            var bitmap = Bitmap.CreateBitmap(pixels, width, height, Bitmap.Config.Argb8888);
-            bitmap.Description = format.ToString().Replace("_", " ") + " " + width + "x" + height + " \"" + content + "\"";
-            return bitmap;
+            return new Bitmap(width, height, pixels, format.ToString().Replace("_", " ") + " " + width + "x" + height + " \"" + content + "\"");
         }
     }
 }
@@ -62,10 +57,5 @@ namespace Refractored.Controls
         public CircleImageView(Context context, IAttributeSet attrs, int defStyle) : base(context, attrs, defStyle)
         {
         }
-
-        public int BorderWidth { get; set; }
-        public Color BorderColor { get; set; }
-        public bool BorderOverlay { get; set; }
-        public Color FillColor { get; set; }
     }
 }

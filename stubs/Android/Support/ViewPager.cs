@@ -25,21 +25,13 @@ namespace Android.Support.V4.View
 
         public abstract bool IsViewFromObject(Android.Views.View view, Java.Lang.Object @object);
 
-        public virtual Java.Lang.Object InstantiateItem(ViewGroup container, int position) => throw new NotSupportedException("Required method instantiateItem was not overridden");
+        public abstract Java.Lang.Object InstantiateItem(ViewGroup container, int position);
 
-        public virtual void DestroyItem(ViewGroup container, int position, Java.Lang.Object @object) => throw new NotSupportedException("Required method destroyItem was not overridden");
+        public abstract void DestroyItem(ViewGroup container, int position, Java.Lang.Object @object);
 
-        public virtual void SetPrimaryItem(ViewGroup container, int position, Java.Lang.Object @object)
-        {
-        }
+        public abstract void SetPrimaryItem(ViewGroup container, int position, Java.Lang.Object @object);
 
-        public virtual void StartUpdate(ViewGroup container)
-        {
-        }
-
-        public virtual void FinishUpdate(ViewGroup container)
-        {
-        }
+        public abstract void FinishUpdate(ViewGroup container);
 
         public virtual int GetItemPosition(Java.Lang.Object @object) => PositionUnchanged;
 
@@ -47,27 +39,17 @@ namespace Android.Support.V4.View
 
         public string GetPageTitle(int position) => GetPageTitleFormatted(position)?.ToString();
 
-        public virtual float GetPageWidth(int position) => 1f;
-
-        public virtual IParcelable SaveState() => null;
-
-        public virtual void RestoreState(IParcelable state, Java.Lang.ClassLoader loader)
-        {
-        }
-
-        public virtual void NotifyDataSetChanged() => DataSetChanged?.Invoke(this, EventArgs.Empty);
+        public void NotifyDataSetChanged() => DataSetChanged?.Invoke(this, EventArgs.Empty);
     }
 
     public class ViewPager : ViewGroup
     {
         private readonly Dictionary<int, Java.Lang.Object> items = new Dictionary<int, Java.Lang.Object>();
-        private readonly List<IOnPageChangeListener> listeners = new List<IOnPageChangeListener>();
         private PagerAdapter adapter;
         private int current;
         private int offscreenLimit = 1;
-        private bool populated, populatePosted;
+        private bool populated, populatePosted, dragging;
         private float downX, downY;
-        private bool dragging;
 
         public ViewPager(Context context) : base(context)
         {
@@ -77,13 +59,7 @@ namespace Android.Support.V4.View
         {
         }
 
-        protected ViewPager(IntPtr javaReference, Android.Runtime.JniHandleOwnership transfer) : base(javaReference, transfer)
-        {
-        }
-
         public event EventHandler<PageSelectedEventArgs> PageSelected;
-        public event EventHandler<PageScrolledEventArgs> PageScrolled;
-        public event EventHandler<PageScrollStateChangedEventArgs> PageScrollStateChanged;
 
         /// <summary>Raised when the adapter is set or replaced (stand-in of OnAdapterChangeListener).</summary>
         public event EventHandler AdapterChanged;
@@ -99,13 +75,8 @@ namespace Android.Support.V4.View
                 if (adapter != null)
                 {
                     adapter.DataSetChanged -= OnDataSetChanged;
-                    adapter.StartUpdate(this);
-                    foreach (var kv in items.ToList())
-                    {
-                        adapter.DestroyItem(this, kv.Key, kv.Value);
-                    }
+                    DestroyWhere(p => true);
                     adapter.FinishUpdate(this);
-                    items.Clear();
                 }
                 adapter = value;
                 current = 0;
@@ -122,7 +93,32 @@ namespace Android.Support.V4.View
         public int CurrentItem
         {
             get => current;
-            set => SetCurrentItem(value, true);
+            set
+            {
+                if (adapter == null || adapter.Count == 0)
+                {
+                    return;
+                }
+                var item = Math.Max(0, Math.Min(adapter.Count - 1, value));
+                if (item == current && populated)
+                {
+                    return;
+                }
+                var changed = item != current;
+                current = item;
+                if (populated)
+                {
+                    Populate();
+                }
+                else
+                {
+                    PostPopulate();
+                }
+                if (changed)
+                {
+                    PageSelected?.Invoke(this, new PageSelectedEventArgs(item));
+                }
+            }
         }
 
         public int OffscreenPageLimit
@@ -131,51 +127,13 @@ namespace Android.Support.V4.View
             set => offscreenLimit = Math.Max(1, value);
         }
 
-        public int PageMargin { get; set; }
-
-        public void SetCurrentItem(int item, bool smoothScroll)
+        private void DestroyWhere(Func<int, bool> gone)
         {
-            if (adapter == null || adapter.Count == 0)
+            foreach (var kv in items.Where(kv => gone(kv.Key)).ToList())
             {
-                return;
+                items.Remove(kv.Key);
+                adapter.DestroyItem(this, kv.Key, kv.Value);
             }
-            item = Math.Max(0, Math.Min(adapter.Count - 1, item));
-            if (item == current && populated)
-            {
-                return;
-            }
-            var changed = item != current;
-            current = item;
-            if (populated)
-            {
-                Populate();
-            }
-            else
-            {
-                PostPopulate();
-            }
-            if (changed)
-            {
-                RaisePageSelected(item);
-            }
-        }
-
-        public void AddOnPageChangeListener(IOnPageChangeListener listener) => listeners.Add(listener);
-        public void RemoveOnPageChangeListener(IOnPageChangeListener listener) => listeners.Remove(listener);
-        public void ClearOnPageChangeListeners() => listeners.Clear();
-        public void SetPageTransformer(bool reverseDrawingOrder, IPageTransformer transformer) { }
-
-        private void RaisePageSelected(int position)
-        {
-            foreach (var l in listeners.ToArray())
-            {
-                l.OnPageScrolled(position, 0f, 0);
-                l.OnPageSelected(position);
-                l.OnPageScrollStateChanged(0);
-            }
-            PageScrolled?.Invoke(this, new PageScrolledEventArgs(position, 0f, 0));
-            PageSelected?.Invoke(this, new PageSelectedEventArgs(position));
-            PageScrollStateChanged?.Invoke(this, new PageScrollStateChangedEventArgs(0));
         }
 
         private void OnDataSetChanged(object sender, EventArgs e)
@@ -183,7 +141,6 @@ namespace Android.Support.V4.View
             if (populated)
             {
                 // Pages whose position is now "none" go; the rest stay where they are.
-                adapter.StartUpdate(this);
                 foreach (var kv in items.ToList())
                 {
                     var position = adapter.GetItemPosition(kv.Value);
@@ -205,20 +162,19 @@ namespace Android.Support.V4.View
 
         private void PostPopulate()
         {
-            if (populatePosted)
+            if (!populatePosted)
             {
-                return;
+                populatePosted = true;
+                Looper.MainLooper.Post(() =>
+                {
+                    populatePosted = false;
+                    Populate();
+                });
             }
-            populatePosted = true;
-            Looper.MainLooper.Post(() =>
-            {
-                populatePosted = false;
-                Populate();
-            });
         }
 
         /// <summary>Makes the pages in reach now and drops the others (stand-in of a layout pass).</summary>
-        public void Populate()
+        private void Populate()
         {
             if (adapter == null)
             {
@@ -227,97 +183,52 @@ namespace Android.Support.V4.View
             var count = adapter.Count;
             var wasPopulated = populated;
             populated = true;
-            adapter.StartUpdate(this);
-            if (count == 0)
-            {
-                foreach (var kv in items.ToList())
-                {
-                    adapter.DestroyItem(this, kv.Key, kv.Value);
-                }
-                items.Clear();
-                adapter.FinishUpdate(this);
-                Populated?.Invoke(this, EventArgs.Empty);
-                return;
-            }
-            var selectedChanged = false;
-            if (current >= count)
-            {
-                current = count - 1;
-                selectedChanged = true;
-            }
+            var selectedChanged = current >= count && count > 0;
+            current = Math.Min(current, Math.Max(0, count - 1));
             var from = Math.Max(0, current - offscreenLimit);
             var to = Math.Min(count - 1, current + offscreenLimit);
-            foreach (var kv in items.ToList())
+            DestroyWhere(p => p < from || p > to);
+            if (count > 0)
             {
-                if (kv.Key < from || kv.Key > to)
+                var order = new List<int> { current };
+                for (int d = 1; d <= offscreenLimit; d++)
                 {
-                    items.Remove(kv.Key);
-                    adapter.DestroyItem(this, kv.Key, kv.Value);
+                    order.Add(current - d);
+                    order.Add(current + d);
                 }
-            }
-            var order = new List<int> { current };
-            for (int d = 1; d <= offscreenLimit; d++)
-            {
-                order.Add(current - d);
-                order.Add(current + d);
-            }
-            foreach (var position in order.Where(p => p >= from && p <= to))
-            {
-                if (!items.ContainsKey(position))
+                foreach (var position in order.Where(p => p >= from && p <= to && !items.ContainsKey(p)))
                 {
                     items[position] = adapter.InstantiateItem(this, position);
                 }
+                adapter.SetPrimaryItem(this, current, items[current]);
             }
-            adapter.SetPrimaryItem(this, current, items[current]);
             adapter.FinishUpdate(this);
             Populated?.Invoke(this, EventArgs.Empty);
-            if (!wasPopulated || selectedChanged)
+            if (count > 0 && (!wasPopulated || selectedChanged))
             {
-                RaisePageSelected(current);
+                PageSelected?.Invoke(this, new PageSelectedEventArgs(current));
             }
         }
 
-        /// <summary>The view of a page made now, or null (stand-in only).</summary>
-        public Android.Views.View GetPageView(int position)
-        {
-            if (adapter == null || !items.TryGetValue(position, out var obj))
-            {
-                return null;
-            }
-            return Children.FirstOrDefault(c => adapter.IsViewFromObject(c, obj));
-        }
-
-        public override IEnumerable<Android.Views.View> ScreenChildren
-        {
-            get
-            {
-                var page = GetPageView(current);
-                return page == null ? Enumerable.Empty<Android.Views.View>() : new[] { page };
-            }
-        }
+        public override IEnumerable<Android.Views.View> ScreenChildren =>
+            adapter != null && items.TryGetValue(current, out var page) ? Children.Where(c => adapter.IsViewFromObject(c, page)).Take(1) : Enumerable.Empty<Android.Views.View>();
 
         public override string Describe() => adapter == null ? "(no adapter)" : "page " + (current + 1) + "/" + adapter.Count;
 
         public override bool OnInterceptTouchEvent(MotionEvent ev)
         {
-            switch (ev.ActionMasked)
+            if (ev.ActionMasked == MotionEventActions.Down)
             {
-                case MotionEventActions.Down:
-                    downX = ev.GetX();
-                    downY = ev.GetY();
-                    dragging = false;
-                    return false;
-                case MotionEventActions.Move:
-                    var dx = Math.Abs(ev.GetX() - downX);
-                    if (dx > MotionEvent.TouchSlop && dx > Math.Abs(ev.GetY() - downY))
-                    {
-                        dragging = true;
-                        return true;
-                    }
-                    return false;
-                default:
-                    return false;
+                downX = ev.GetX();
+                downY = ev.GetY();
+                dragging = false;
             }
+            else if (ev.ActionMasked == MotionEventActions.Move)
+            {
+                var dx = Math.Abs(ev.GetX() - downX);
+                dragging = dx > MotionEvent.TouchSlop && dx > Math.Abs(ev.GetY() - downY);
+            }
+            return ev.ActionMasked == MotionEventActions.Move && dragging;
         }
 
         public override bool OnTouchEvent(MotionEvent e)
@@ -332,44 +243,23 @@ namespace Android.Support.V4.View
                     downX = e.GetX();
                     downY = e.GetY();
                     dragging = false;
-                    return true;
+                    break;
                 case MotionEventActions.Move:
-                    if (Math.Abs(e.GetX() - downX) > MotionEvent.TouchSlop)
-                    {
-                        dragging = true;
-                    }
-                    return true;
+                    dragging |= Math.Abs(e.GetX() - downX) > MotionEvent.TouchSlop;
+                    break;
                 case MotionEventActions.Up:
                     var distance = e.GetX() - downX;
                     if (dragging && Math.Abs(distance) > Width / 4f)
                     {
-                        SetCurrentItem(current + (distance < 0 ? 1 : -1), true);
+                        CurrentItem = current + (distance < 0 ? 1 : -1);
                     }
                     dragging = false;
-                    return true;
+                    break;
                 default:
                     dragging = false;
-                    return true;
+                    break;
             }
-        }
-
-        public interface IOnPageChangeListener
-        {
-            void OnPageScrollStateChanged(int state);
-            void OnPageScrolled(int position, float positionOffset, int positionOffsetPixels);
-            void OnPageSelected(int position);
-        }
-
-        public class SimpleOnPageChangeListener : Java.Lang.Object, IOnPageChangeListener
-        {
-            public virtual void OnPageScrollStateChanged(int state) { }
-            public virtual void OnPageScrolled(int position, float positionOffset, int positionOffsetPixels) { }
-            public virtual void OnPageSelected(int position) { }
-        }
-
-        public interface IPageTransformer
-        {
-            void TransformPage(Android.Views.View page, float position);
+            return true;
         }
 
         public class PageSelectedEventArgs : EventArgs
@@ -381,43 +271,5 @@ namespace Android.Support.V4.View
 
             public int Position { get; }
         }
-
-        public class PageScrolledEventArgs : EventArgs
-        {
-            public PageScrolledEventArgs(int position, float positionOffset, int positionOffsetPixels)
-            {
-                Position = position;
-                PositionOffset = positionOffset;
-                PositionOffsetPixels = positionOffsetPixels;
-            }
-
-            public int Position { get; }
-            public float PositionOffset { get; }
-            public int PositionOffsetPixels { get; }
-        }
-
-        public class PageScrollStateChangedEventArgs : EventArgs
-        {
-            public PageScrollStateChangedEventArgs(int state)
-            {
-                State = state;
-            }
-
-            public int State { get; }
-        }
-    }
-}
-
-namespace Android.OS
-{
-    public interface IParcelable
-    {
-    }
-}
-
-namespace Java.Lang
-{
-    public class ClassLoader : Object
-    {
     }
 }
