@@ -159,6 +159,8 @@ namespace VelreRen.Tests
             OpenEmployerJobs(1);
             Phone.Tap("ivFilter");
 
+            Assert.Contains("\"Department of Health (1)\"\n    ImageView img=check", Phone.Item("filter_list", 2));
+            Phone.Back();
             var hot = Phone.Item("filter_list", 12);
             InOrder(hot, "Hot Jobs", "No (5)", "Yes (4)");
             Phone.Back();
@@ -213,7 +215,8 @@ namespace VelreRen.Tests
             Assert.Contains("job_list MvxRecyclerView (no items)", Type("search_view", "no such employer"));
             Type("search_view", "");
             var none = Phone.Item("job_list", 5);
-            Assert.Contains("btnCareers Button \"Careers\" bg=color #B0B7BE", none);
+            Assert.Contains("btnCareers Button \"Careers\" [disabled] bg=color #B0B7BE", none);
+            Assert.DoesNotContain("recycler_view", Phone.Tap("btnCareers"));
             Phone.Back();
             var detail = Phone.Item("job_list", 2);
             Assert.Contains("tvDepartmentName TextView \"Education and Knowledge Department\"", detail);

@@ -63,6 +63,9 @@ namespace VelreRen.Tests
             Assert.EndsWith("myreferrals.ftl?lang=en", Url("browserView"));
             Input(AndroidHost.SelectTab("My Job Cart"));
             Assert.EndsWith("mycart.ftl?lang=en", Url("myJobCartWebView"));
+            Assert.StartsWith("== AutoLoginView ==", Input(AndroidHost.Navigate("myJobCartWebView", LoginPage)));
+            Input(AndroidHost.Navigate("webview", "https://jobs.portal.example/main"));
+            Assert.EndsWith("mycart.ftl?lang=en", Url("myJobCartWebView"));
             Input(AndroidHost.SelectTab("Referrals"));
             Assert.StartsWith("== AutoLoginView ==", Input(AndroidHost.PageResource("browserView", LoginPage)));
             Assert.Equal(LoginPage, Url("webview"));
@@ -281,9 +284,9 @@ namespace VelreRen.Tests
             var vcard = "BEGIN:VCARD\nVERSION:3.0\nN:Omar Haddad\nORG:Health\nTITLE:Nurse\nEMAIL:omar@mail.example\n";
             Assert.Equal(vcard + "TEL; TYPE=voice,cell,pref:+971500000001\nTEL; TYPE=voice,work,pref:024440000\nEND:VCARD", QrText());
 
-            Assert.Contains("profile_list MvxRecyclerView 4 items", Input(AndroidHost.Swipe("rlQrCode", SwipeDirection.Right)));
+            Assert.Contains("profile_list MvxRecyclerView 4 items", Input(AndroidHost.Swipe("rlQrCode", SwipeDirection.Left)));
             Assert.Equal(vcard + "END:VCARD", QrText());
-            Assert.Contains("profile_list MvxRecyclerView 6 items", Input(AndroidHost.Swipe("rlQrCode", SwipeDirection.Left)));
+            Assert.Contains("profile_list MvxRecyclerView 6 items", Input(AndroidHost.Swipe("rlQrCode", SwipeDirection.Right)));
             Assert.Contains("TEL;", QrText());
 
             Assert.Contains("etTitle EditText \"Nurse\"", Phone.Tap("toolbarMenu"));

@@ -82,11 +82,11 @@ namespace VelreRen.Droid.Utils
                 {
                     if (distanceX > 0)
                     {
-                        onSwipeListener.OnSwipeRight();
+                        onSwipeListener.OnSwipeLeft();
                     }
                     else
                     {
-                        onSwipeListener.OnSwipeLeft();
+                        onSwipeListener.OnSwipeRight();
                     }
                     return true;
                 }

@@ -48,8 +48,8 @@ namespace VelreRen.Droid.Views.Fragments
             }
 
             var btnCareers = view.FindViewById<Button>(Resource.Id.btnCareers);
-            // Only the background reflects IsCareersButtonEnabled. This method does not change
-            // whether the button is enabled.
+            // The background reflects IsCareersButtonEnabled; the layout binds whether the button
+            // is enabled.
             if (ViewModel.IsCareersButtonEnabled)
             {
                 btnCareers.SetBackgroundResource(2131099694);

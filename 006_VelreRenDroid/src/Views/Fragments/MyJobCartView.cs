@@ -47,6 +47,19 @@ namespace VelreRen.Droid.Views.Fragments
             return view;
         }
 
+        /// <summary>
+        /// A shown tab also loads on OnStart, when its view was made after it was shown or the
+        /// login screen has closed.
+        /// </summary>
+        public override void OnStart()
+        {
+            base.OnStart();
+            if (UserVisibleHint)
+            {
+                loadWebView();
+            }
+        }
+
         public override bool UserVisibleHint
         {
             get => base.UserVisibleHint;

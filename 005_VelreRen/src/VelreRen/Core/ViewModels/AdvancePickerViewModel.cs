@@ -240,7 +240,7 @@ namespace VelreRen.Core.ViewModels
                 var id = item.FirstOrDefault().Number;
                 // Marks entries already present in the shared filter so a reopened picker shows
                 // the earlier choice. filteredFilter must not be null.
-                var isSelected = filteredFilter.Exists(x=>x.Number==id);
+                var isSelected = filteredFilter.Exists(x=>x.Number==id || x.Number==item.FirstOrDefault().Code);
                 filteredValuesTemplate.Add(new AdvancePickerTemplate()
                 {
                     Title = title,
