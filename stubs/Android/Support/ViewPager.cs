@@ -1,7 +1,8 @@
 // Stand-in for Android.Support.V4.View.ViewPager and PagerAdapter (Xamarin.Android.Support.Core.UI).
 // The pager instantiates the current page and OffscreenPageLimit pages on each side through its
 // adapter (StartUpdate, InstantiateItem, DestroyItem, SetPrimaryItem, FinishUpdate, as a phone's),
-// on the looper after its adapter is set or changes, at once when CurrentItem changes. The screen
+// on the looper after its adapter is set or changes (if it is still attached to a window then, as
+// a phone lays out only attached views), at once when CurrentItem changes. The screen
 // shows only the current page. A horizontal swipe over it turns the page.
 using System;
 using System.Collections.Generic;
@@ -168,8 +169,25 @@ namespace Android.Support.V4.View
                 Looper.MainLooper.Post(() =>
                 {
                     populatePosted = false;
-                    Populate();
+                    if (IsAttached)
+                    {
+                        Populate();
+                    }
                 });
+            }
+        }
+
+        /// <summary>In a window's content frame: a pager left in a view that went is never laid out.</summary>
+        private bool IsAttached
+        {
+            get
+            {
+                Android.Views.View root = this;
+                while (root.Parent is Android.Views.View parent)
+                {
+                    root = parent;
+                }
+                return root.Id == 0x01020002;
             }
         }
 
