@@ -1,8 +1,5 @@
-using Android.App;
 using MvvmCross;
 using MvvmCross.Droid.Support.V7.AppCompat;
-using MvvmCross.Plugin.File;
-using MvvmCross.Plugin.PictureChooser;
 using MvvmCross.Plugins.Core;
 using VelreRen.Core;
 using VelreRen.Droid.Services;
@@ -23,8 +20,6 @@ namespace VelreRen.Droid
             Mvx.IoCProvider.RegisterSingleton<IAppMessageDialog>(new AppMessageDialog());
             Mvx.IoCProvider.RegisterSingleton<IApplicationManager>(new ApplicationManager());
             Mvx.IoCProvider.RegisterSingleton<IShare>(new Share());
-            Mvx.IoCProvider.RegisterSingleton<IMvxPictureChooserTask>(new PictureChooserTask());
-            Mvx.IoCProvider.RegisterSingleton<IMvxFileStore>(new MvxFileStore(Application.Context.FilesDir.AbsolutePath));
         }
     }
 }

@@ -233,9 +233,13 @@ namespace VelreRen.Tests
         {
             var data = Phone.NewDataFolder();
             var photo = data + "-photo.png";
-            using (var file = File.Create(photo))
+            var camera = data + "-camera.png";
+            foreach (var (path, size) in new[] { (photo, 2), (camera, 3) })
             {
-                Bitmap.CreateBitmap(new int[4], 2, 2, Bitmap.Config.Argb8888).Compress(Bitmap.CompressFormat.Png, 100, file);
+                using (var file = File.Create(path))
+                {
+                    Bitmap.CreateBitmap(new int[size * size], size, size, Bitmap.Config.Argb8888).Compress(Bitmap.CompressFormat.Png, 100, file);
+                }
             }
             Phone.Start(data);
             Phone.Tap("ivCard");
@@ -258,7 +262,10 @@ namespace VelreRen.Tests
             Phone.Tap("rlProfileImage");
             Input(AndroidHost.Grant());
             Phone.Answer("Choose From Library");
-            Assert.Contains("imageProfile CircleImageView img=PNG image", Input(AndroidHost.Pick(photo)));
+            Assert.Contains("imageProfile CircleImageView img=PNG image 2x2", Input(AndroidHost.Pick(photo)));
+            Phone.Tap("rlProfileImage");
+            Phone.Answer("Take a Photo");
+            Assert.Contains("imageProfile CircleImageView img=PNG image 3x3", Input(AndroidHost.Pick(camera)));
             AndroidHost.Type("etEmail", "asha@mail.example");
             AndroidHost.Type("etTelephone", "");
             Assert.Contains("toolbarMenu TextView \"Edit\"", Phone.Tap("btnSave"));
@@ -267,7 +274,7 @@ namespace VelreRen.Tests
 
             Phone.Start(data);
             Phone.Tap("ivCard");
-            Assert.Contains("imageProfile CircleImageView img=PNG image", Phone.Tap("toolbarMenu"));
+            Assert.Contains("imageProfile CircleImageView img=PNG image 3x3", Phone.Tap("toolbarMenu"));
             Assert.Contains("etName EditText \"Asha Rao\"", Phone.Screen);
         }
 

@@ -53,6 +53,7 @@ namespace Android.Content
         public string Action { get; set; }
         public Android.Net.Uri Data { get; set; }
         public string Type { get; set; }
+        public Bundle Extras => extras;
 
         /// <summary>The activity type this intent names, if any (stand-in of the ComponentName).</summary>
         public Type Component { get; set; }

@@ -1,11 +1,14 @@
 // Stand-in for MvvmCross 6's Android setup (MvxAppCompatSetup, the setup singleton): registers
 // the navigation service, the presenter and the platform's helpers, lets the app register its
-// own services first, then initializes the core's App.
+// own services first, loads the File and PictureChooser plugins, then initializes the core's App.
 using System;
+using Android.App;
 using MvvmCross.IoC;
 using MvvmCross.Navigation;
 using MvvmCross.Platforms.Android;
 using MvvmCross.Platforms.Android.Views.Base;
+using MvvmCross.Plugin.File;
+using MvvmCross.Plugin.PictureChooser;
 using MvvmCross.Presenters;
 using MvvmCross.ViewModels;
 
@@ -34,7 +37,15 @@ namespace MvvmCross.Droid.Support.V7.AppCompat
         public override void Initialize()
         {
             InitializeFirstChance();
+            LoadPlugins();
             new TApplication().Initialize();
+        }
+
+        /// <summary>The plugins the app uses, as plugin loading registers them; the file store is rooted at the app's files folder.</summary>
+        void LoadPlugins()
+        {
+            MvxIoCProvider.Instance.RegisterSingleton<IMvxFileStore>(new MvxFileStore(Application.Context.FilesDir.AbsolutePath));
+            MvxIoCProvider.Instance.RegisterSingleton<IMvxPictureChooserTask>(new MvxPictureChooserTask());
         }
     }
 

@@ -1,20 +1,18 @@
+// Stand-in for the Android task of MvvmCross 6's PictureChooser plugin (MvxPictureChooserTask):
+// asks the gallery or the camera for a picture through the top activity and hands its bytes
+// back; a cancelled request calls assumeCancelled. The setup registers it as plugin loading would.
 using System;
 using System.IO;
 using Android.App;
 using Android.Content;
+using Android.Graphics;
 using Android.Provider;
-using MvvmCross;
 using MvvmCross.Platforms.Android;
 using MvvmCross.Platforms.Android.Views.Base;
-using MvvmCross.Plugin.PictureChooser;
 
-namespace VelreRen.Droid.Services
+namespace MvvmCross.Plugin.PictureChooser
 {
-    /// <summary>
-    /// Asks the gallery or the camera for a picture and hands its bytes back; a cancelled request
-    /// calls assumeCancelled.
-    /// </summary>
-    public class PictureChooserTask : IMvxPictureChooserTask
+    public class MvxPictureChooserTask : IMvxPictureChooserTask
     {
         const int PictureRequestCode = 30001;
 
@@ -30,6 +28,10 @@ namespace VelreRen.Droid.Services
             StartForPicture(new Intent(MediaStore.ActionImageCapture), pictureAvailable, assumeCancelled);
         }
 
+        /// <summary>
+        /// The gallery answers with a content address; the camera, asked for no output file, with
+        /// the picture itself in the extras ("data").
+        /// </summary>
         void StartForPicture(Intent intent, Action<Stream> pictureAvailable, Action assumeCancelled)
         {
             var resultSource = Mvx.IoCProvider.Resolve<IMvxIntentResultSource>();
@@ -43,6 +45,15 @@ namespace VelreRen.Droid.Services
                 {
                     using (var stream = Application.Context.ContentResolver.OpenInputStream(e.Data.Data))
                     {
+                        pictureAvailable(stream);
+                    }
+                }
+                else if (e.ResultCode == Result.Ok && e.Data?.Extras?.Get("data") is Bitmap bitmap)
+                {
+                    using (var stream = new MemoryStream())
+                    {
+                        bitmap.Compress(Bitmap.CompressFormat.Png, 100, stream);
+                        stream.Position = 0;
                         pictureAvailable(stream);
                     }
                 }
