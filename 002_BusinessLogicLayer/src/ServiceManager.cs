@@ -159,8 +159,8 @@ namespace BusinessLogicLayer
 
         public async Task<string> Login(string email, string password)
         {
-            // Unlike the GET methods, the try wraps the connectivity check too, so
-            // "NoNetworkConnectivity" thrown here is caught and surfaces as "ConnectionProblem".
+            // Unlike the GET methods, the try wraps the connectivity check too; the filter below
+            // lets "NoNetworkConnectivity" through as it is.
             try
             {
                 if (network.InternetConnectionStatus)
@@ -185,7 +185,7 @@ namespace BusinessLogicLayer
                     throw new System.Exception("NoNetworkConnectivity");
                 }
             }
-            catch (Exception ex)
+            catch (Exception ex) when (ex.Message != "NoNetworkConnectivity")
             {
                 throw new Exception("ConnectionProblem");
             }

@@ -10,10 +10,11 @@ namespace BusinessLogicLayer
     public class SharepointCategory
     {
         /// <summary>
-        /// With a single row, the XML-to-JSON conversion emits an object instead of an array, so
-        /// binding this List can fail.
+        /// With a single row, the XML-to-JSON conversion emits an object instead of an array; the
+        /// converter reads either as the list.
         /// </summary>
         [JsonProperty("z:row")]
+        [JsonConverter(typeof(SingleOrListConverter<SharepointCategoryItem>))]
         public List<SharepointCategoryItem> CategoiesItems { get; set; }
     }
 

@@ -10,6 +10,7 @@ namespace BusinessLogicLayer
     public class SharepointDepartment
     {
         [JsonProperty("z:row")]
+        [JsonConverter(typeof(SingleOrListConverter<SharepointDepartmentItem>))]
         public List<SharepointDepartmentItem> DepartmentItems { get; set; }
     }
 

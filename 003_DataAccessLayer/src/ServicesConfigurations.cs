@@ -87,8 +87,7 @@ namespace DataAccessLayer
         {
             get
             {
-                // Both branches return the same constant.
-                return (string.IsNullOrEmpty(this.BuildMode) || this.BuildMode == "QA") ? ConfigurationsConstant.Password : ConfigurationsConstant.Password;
+                return (string.IsNullOrEmpty(this.BuildMode) || this.BuildMode == "QA") ? ConfigurationsConstant.Password : ConfigurationsConstant.ProdPassword;
             }
         }
 

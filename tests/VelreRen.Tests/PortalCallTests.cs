@@ -1,8 +1,11 @@
 using System;
+using System.IO;
 using System.Linq;
 using System.Threading.Tasks;
 using Android.App;
 using MvvmCross;
+using Newtonsoft.Json.Linq;
+using PortalServer;
 using Xunit;
 using ServiceManager = BusinessLogicLayer.ServiceManager;
 
@@ -74,6 +77,21 @@ namespace VelreRen.Tests
             Assert.Contains(employers, e => e.TaleoReferenceNo == "EKD,SCH" && e.EmployerNameArabic.Length > 0);
             Assert.Contains(categories, c => c.CategoryLevel == 2 && c.CategoryNameArabic.Length > 0);
             Assert.Contains(categories, c => c.CategoryLevel == 1);
+
+            var data = Directory.CreateDirectory(Phone.NewDataFolder()).FullName;
+            foreach (var file in Directory.GetFiles(Path.Combine(AppContext.BaseDirectory, "data")))
+            {
+                var name = Path.GetFileName(file);
+                var text = File.ReadAllText(file);
+                File.WriteAllText(Path.Combine(data, name), name == "employers.json" || name == "categories.json" ? new JArray(JArray.Parse(text).First).ToString() : text);
+            }
+            using (var oneRow = PortalServerHost.Start(dataFolder: data))
+            {
+                Environment.SetEnvironmentVariable("PORTAL_API_URL", oneRow.Url);
+                Assert.Single((await Service.GetEmployers()).DepartmentItems);
+                Assert.Single((await Service.GetCategories()).CategoiesItems);
+            }
+            Environment.SetEnvironmentVariable("PORTAL_API_URL", portal.Server.Url);
         }
 
         [Fact]
