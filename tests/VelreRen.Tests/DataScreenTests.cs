@@ -174,6 +174,7 @@ namespace VelreRen.Tests
             Phone.Item("picker_list", 4);
             Phone.Item("picker_list", 4);
             Assert.Single(Phone.Screen.Split("img=check").Skip(1));
+            Type("search_view_picker", "master");
             var filter = Phone.Back();
 
             Assert.Contains("\"Diploma\" color=#8F3E97", filter);
@@ -227,6 +228,9 @@ namespace VelreRen.Tests
             var jobs = Phone.Tap("btnCareers");
             Assert.Contains("\"Education and Knowledge Department (3)\"", jobs);
             InOrder(jobs, "School Licensing Inspector", "Catalog Records Clerk", "Future Teachers Scholarship Program");
+            var cleared = new Tab2ViewModel { AllDepartmentList = { new BusinessLogicLayer.SharepointDepartmentItem() } };
+            cleared.SearchTerm = null;
+            Assert.Single(cleared.DepartmentList);
         }
 
         [Fact]

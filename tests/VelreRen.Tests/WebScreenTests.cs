@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Threading.Tasks;
 using Android.App;
 using Android.Graphics;
 using Android.Webkit;
@@ -9,6 +10,8 @@ using MvvmCross;
 using MvvmCross.Plugins.Core;
 using Newtonsoft.Json;
 using VelreRen.Core.Models;
+using VelreRen.Core.ViewModels;
+using VelreRen.Core.ViewModels.Android;
 using VelreRen.Droid.Utils;
 using Xunit;
 using ZXing;
@@ -151,6 +154,7 @@ namespace VelreRen.Tests
             Assert.Contains("TextView \"Job Details\"", WaitFor("Data Modeling Analyst"));
             Phone.Back();
             Assert.StartsWith("== AutoLoginView ==", Input(AndroidHost.PageResource("browserView", LoginPage)));
+            Task.Run(() => new WebBrowserViewModel().NavigateToJobDetails(JobLink.Replace("VR-1002", "VR-9999"))).GetAwaiter().GetResult();
         }
 
         [Fact]
@@ -174,6 +178,7 @@ namespace VelreRen.Tests
             Assert.DoesNotContain("menubtn", screen);
             Assert.StartsWith("== RashidView ==", Phone.Back());
             Assert.Contains("\"Account\" [selected]", Phone.Back());
+            Task.Run(() => new RashidViewModel().NavigateToJobDetails("https://assistant.example/LifeEvents/job?lang=en#jobid=VR-9999")).GetAwaiter().GetResult();
         }
 
         [Fact]
@@ -300,6 +305,7 @@ namespace VelreRen.Tests
             AndroidHost.Type("etTitle", "Head Nurse");
             Assert.Contains("toolbarMenu", Phone.Tap("btnSave"));
             Assert.Contains("TITLE:Head Nurse", QrText());
+            Assert.Equal(string.Empty, new UserProfile().FirstName + new UserProfile().LastName);
         }
 
         static string QrText()

@@ -9,8 +9,7 @@ namespace VelreRen.Core.Models
 		public List<UserProfileItem> Profile { get; set; }  = new List<UserProfileItem>();
 
 		/// <summary>
-		/// Chained FirstOrDefault calls throw when the group, its first entry or the key is absent;
-		/// callers get no null fallback.
+		/// Null when the group, its first entry or the key is absent.
 		/// </summary>
 		public string Name {
 			get {
@@ -18,8 +17,8 @@ namespace VelreRen.Core.Models
 					.FirstOrDefault(x =>
 						x.GroupTitle == "Personal Information"
 					)
-					.Content.FirstOrDefault()
-					.FirstOrDefault(x =>
+					?.Content.FirstOrDefault()
+					?.FirstOrDefault(x =>
 						x.Key == "Full Name"
 					)
 					.Value;
@@ -34,8 +33,8 @@ namespace VelreRen.Core.Models
 					.FirstOrDefault(x =>
 						x.GroupTitle == "Personal Information"
 					)
-					.Content.LastOrDefault()
-					.FirstOrDefault(x =>
+					?.Content.LastOrDefault()
+					?.FirstOrDefault(x =>
 						x.Key == "Email Address"
 					)
 					.Value;
@@ -48,8 +47,8 @@ namespace VelreRen.Core.Models
 					.FirstOrDefault(x =>
 						x.GroupTitle == "Personal Information"
 					)
-					.Content.LastOrDefault()
-					.FirstOrDefault(x =>
+					?.Content.LastOrDefault()
+					?.FirstOrDefault(x =>
 						x.Key == "Mobile Phone Number"
 					)
 					.Value;

@@ -144,9 +144,8 @@ namespace VelreRen.Core.ViewModels
             if (UtilityMethods.IsValidInternationNumber(BusinessCard.Mobile)) { BusinessCard.MobileErrorMessage = string.Empty; }
             else { BusinessCard.MobileErrorMessage = ApplicationLanguage.GetText("MobileError"); isValid = false; }
 
-            // Telephone is optional: an empty value passes without an error. When it fails
-            // validation while empty, its previous error message is left as it was.
-            if (UtilityMethods.IsValidInternationNumber(BusinessCard.Telephone)) { BusinessCard.TelephoneErrorMessage = string.Empty; }
+            // Telephone is optional: an empty value passes and clears its error message.
+            if (string.IsNullOrEmpty(BusinessCard.Telephone) || UtilityMethods.IsValidInternationNumber(BusinessCard.Telephone)) { BusinessCard.TelephoneErrorMessage = string.Empty; }
             else if (!string.IsNullOrEmpty(BusinessCard.Telephone))
             {
                 BusinessCard.TelephoneErrorMessage = ApplicationLanguage.GetText("TelephoneError"); isValid = false;

@@ -47,9 +47,9 @@ namespace VelreRen.Core.ViewModels
             get { return searchTerm; }
             set
             {
-                searchTerm = value;
+                searchTerm = value ?? string.Empty;
                 // Case-insensitive substring match on Title, which includes the count suffix, so
-                // typing a digit can match the count. A null search term throws here.
+                // typing a digit can match the count. A null search term shows every item.
                 GroupItems = AllGroupItems.Where(x => x.Title.ToLower().Contains(searchTerm.ToLower())).ToList();
                 RaisePropertyChanged(() => SearchTerm);
             }
@@ -114,13 +114,12 @@ namespace VelreRen.Core.ViewModels
             }
         }
         /// <summary>
-        /// Saves only items selected in the currently shown list, so a selection hidden by an
-        /// active search is dropped. An unknown property type saves nothing but still closes the
-        /// screen.
+        /// Saves the items selected in the full list, so a selection hidden by an active search is
+        /// kept. An unknown property type saves nothing but still closes the screen.
         /// </summary>
         public async void SubmitCommandExecuted()
         {
-            var selectedItem = GroupItems.Where(x => x.IsSelected == true).ToList();
+            var selectedItem = AllGroupItems.Where(x => x.IsSelected == true).ToList();
             var selectedRecord = Convert(selectedItem);
             switch (AdvancePickerParam.PropertyName)
             {

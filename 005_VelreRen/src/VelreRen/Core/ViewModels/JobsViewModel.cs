@@ -66,12 +66,13 @@ namespace VelreRen.Core.ViewModels
                     if(!isRefresh)
                     {
                         // A change of app language since the last fetch forces a refresh, so a
-                        // cached list in the old language is not shown.
+                        // cached list in the old language is not shown; a failed fetch leaves the
+                        // marker as it was.
                         isRefresh = ApplicationLanguage.CurrentLanguage != AppHelper.SharedData.LastFetchAPILanguage;
                     }
 
-                    AppHelper.SharedData.LastFetchAPILanguage = ApplicationLanguage.CurrentLanguage;
                     var result = await serviceManager.GetJobList(isRefresh);
+                    AppHelper.SharedData.LastFetchAPILanguage = ApplicationLanguage.CurrentLanguage;
                     if (result != null)
                     {
                         AppHelper.SharedData.CurrentRequisitionList = result;

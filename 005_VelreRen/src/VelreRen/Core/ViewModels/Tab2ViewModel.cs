@@ -120,9 +120,9 @@ namespace VelreRen.Core.ViewModels
             get { return searchTerm; }
             set
             {
-                searchTerm = value;
+                searchTerm = value ?? string.Empty;
                 // Case-insensitive substring match on the title and four name fields. It always
-                // starts from the full list, so an empty term shows every employer again.
+                // starts from the full list, so an empty or null term shows every employer again.
                 DepartmentList = AllDepartmentList.Where(x => x.Title.ToLower().Contains(searchTerm.ToLower()) 
                 || x.EmployerName.ToLower().Contains(searchTerm.ToLower())
                 || x.EmployerNameArabic.ToLower().Contains(searchTerm.ToLower())

@@ -83,8 +83,13 @@ namespace VelreRen.Core.ViewModels
             var result = await serviceManager.GetJobList(!(ApplicationLanguage.CurrentLanguage == SharedData.LastFetchAPILanguage));
             if (result != null)
             {
-                // Takes the first job whose ContestNumber equals the jobid value.
+                // Takes the first job whose ContestNumber equals the jobid value; a link to a job
+                // that is not in the list opens nothing.
                 var jobItem = result.FirstOrDefault(x => x.ContestNumber == jobId);
+                if (jobItem == null)
+                {
+                    return;
+                }
                 await NavigationServices.Navigate<JobDetailViewModel,RequisitionItem>(jobItem);
             }
 

@@ -85,6 +85,11 @@ namespace VelreRen.Core.ViewModels.Android
             if (result != null)
             {
                 var jobItem = result.FirstOrDefault(x => x.ContestNumber == jobId);
+                // A link to a job that is not in the list opens nothing.
+                if (jobItem == null)
+                {
+                    return;
+                }
                 // Flags the job as opened from this sign-in flow before navigating.
                 jobItem.FromRashid = true;
                 await NavigationServices.Navigate<JobDetailViewModel, RequisitionItem>(jobItem);
