@@ -217,6 +217,7 @@ namespace VelreRen.Tests
             Type("search_view", "");
             var none = Phone.Item("job_list", 5);
             Assert.Contains("btnCareers Button \"Careers\" [disabled] bg=color #B0B7BE", none);
+            Assert.Contains("wvDepartmentDesc WebView data \"Regulates ports and coastal shipping, from berth #1 to the outer anchorage.\"", none);
             Assert.DoesNotContain("recycler_view", Phone.Tap("btnCareers"));
             Phone.Back();
             var detail = Phone.Item("job_list", 2);

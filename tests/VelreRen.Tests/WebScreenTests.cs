@@ -66,6 +66,8 @@ namespace VelreRen.Tests
             Assert.EndsWith("myreferrals.ftl?lang=en", Url("browserView"));
             Input(AndroidHost.SelectTab("My Job Cart"));
             Assert.EndsWith("mycart.ftl?lang=en", Url("myJobCartWebView"));
+            ((CustomViewPager)AndroidHost.FindView("viewPager2")).setPagingEnabled(false);
+            Assert.Contains("\"My Job Cart\" [selected]", Input(AndroidHost.Swipe("viewPager2", SwipeDirection.Left)));
             Assert.StartsWith("== AutoLoginView ==", Input(AndroidHost.Navigate("myJobCartWebView", LoginPage)));
             Input(AndroidHost.Navigate("webview", "https://jobs.portal.example/main"));
             Assert.EndsWith("mycart.ftl?lang=en", Url("myJobCartWebView"));

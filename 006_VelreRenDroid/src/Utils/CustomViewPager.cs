@@ -16,12 +16,12 @@ namespace VelreRen.Droid.Utils
 
         public override bool OnTouchEvent(MotionEvent e)
         {
-            return base.OnTouchEvent(e);
+            return scrollEnabled && base.OnTouchEvent(e);
         }
 
         public override bool OnInterceptTouchEvent(MotionEvent ev)
         {
-            return base.OnInterceptTouchEvent(ev);
+            return scrollEnabled && base.OnInterceptTouchEvent(ev);
         }
 
         public void setPagingEnabled(bool enabled)

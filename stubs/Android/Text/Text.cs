@@ -11,6 +11,7 @@ namespace Android.Text
     [Flags]
     public enum InputTypes
     {
+        ClassText = 1,
         TextFlagCapSentences = 16384,
     }
 

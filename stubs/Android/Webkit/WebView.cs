@@ -1,5 +1,5 @@
 // Stand-in for Android.Webkit (Mono.Android): a WebView that records every URL or data it loads
-// (Loads, Url) and calls its WebViewClient on the looper with each URL as a phone's does:
+// (Loads, Url; LoadData's data read as a data URL's text) and calls its WebViewClient on the looper with each URL as a phone's does:
 // OnPageStarted, OnLoadResource, OnPageFinished, or OnReceivedError and OnPageFinished when the
 // device's network is off (http and https) or an asset is missing. Nothing is fetched. What a page
 // itself does is played by the device: NavigateFromPage (a link or redirect:
@@ -55,7 +55,11 @@ namespace Android.Webkit
 
         public void LoadUrl(string url) => Load(url, null);
 
-        public void LoadData(string data, string mimeType, string encoding) => Load("data:" + (mimeType ?? "text/html") + "," + data, data);
+        /// <summary>The data is read as a data URL's text, as on a phone: a '#' ends it and %XX escapes are decoded.</summary>
+        public void LoadData(string data, string mimeType, string encoding) => Load("data:" + (mimeType ?? "text/html") + "," + data, Uri.UnescapeDataString((data ?? string.Empty).Split('#')[0]));
+
+        /// <summary>The data is shown as it is.</summary>
+        public void LoadDataWithBaseURL(string baseUrl, string data, string mimeType, string encoding, string historyUrl) => Load(baseUrl ?? "about:blank", data ?? string.Empty);
 
         public void ClearHistory()
         {

@@ -75,7 +75,11 @@ namespace VelreRen.Droid.Views.Activities
         protected override void OnStart()
         {
             base.OnStart();
-            webView.LoadUrl(ViewModel.ServiceUrl);
+            // Only the first start loads the page; a restart keeps what the user entered.
+            if (webView.Url == null)
+            {
+                webView.LoadUrl(ViewModel.ServiceUrl);
+            }
         }
 
         public override void OnBackPressed()

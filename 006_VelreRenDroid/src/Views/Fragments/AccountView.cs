@@ -86,7 +86,8 @@ namespace VelreRen.Droid.Views.Fragments
             };
 
             // Keeps the saved photo in step with the view model: every UserImage change is written
-            // to UserProfile.png.
+            // to UserProfile.png, once however often the view is made.
+            ViewModel.PropertyChanged -= ViewModel_PropertyChanged;
             ViewModel.PropertyChanged += ViewModel_PropertyChanged;
 
             return view;

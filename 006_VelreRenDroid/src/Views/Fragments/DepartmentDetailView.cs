@@ -36,14 +36,14 @@ namespace VelreRen.Droid.Views.Fragments
             // when IsRTL is set.
             if (ViewModel.ApplicationLanguage.IsRTL)
             {
-                // LoadData treats the HTML as a data URL, so an unencoded '#' or '%' in the
-                // description can cut the page short.
-                wvDepartmentDesc.LoadData(ViewModel.DepartmentItem.EmployerDescArabic, "text/html", "UTF-8");
+                // Loaded with a base URL, so a '#' or '%' in the description is shown as it is
+                // and does not cut the page short as in a data URL.
+                wvDepartmentDesc.LoadDataWithBaseURL(null, ViewModel.DepartmentItem.EmployerDescArabic, "text/html", "UTF-8", null);
                 tvDepartmentName.Text = ViewModel.DepartmentItem.EmployerNameArabic;
             }
             else
             {
-                wvDepartmentDesc.LoadData(ViewModel.DepartmentItem.EmployerDesc, "text/html", "UTF-8");
+                wvDepartmentDesc.LoadDataWithBaseURL(null, ViewModel.DepartmentItem.EmployerDesc, "text/html", "UTF-8", null);
                 tvDepartmentName.Text = ViewModel.DepartmentItem.EmployerName;
             }
 

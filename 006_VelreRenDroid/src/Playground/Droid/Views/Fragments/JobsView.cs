@@ -52,9 +52,10 @@ namespace Playground.Droid.Views.Fragments
             }
             Android.Support.V7.Widget.SearchView s = root.FindViewById<Android.Support.V7.Widget.SearchView>(Resource.Id.searchview);
             // Capitalises the first letter of each sentence typed into the search box.
-            s.InputType = (int)Android.Text.InputTypes.TextFlagCapSentences;
+            s.InputType = (int)(Android.Text.InputTypes.ClassText | Android.Text.InputTypes.TextFlagCapSentences);
             // Must be assigned before the handler below can call ShowFilterIcon.
             ivBtnFilter= root.FindViewById<ImageView>(Resource.Id.ivFilter);
+            ViewModel.PropertyChanged -= ViewModel_PropertyChanged;
             ViewModel.PropertyChanged += ViewModel_PropertyChanged;
             return root;
         }
