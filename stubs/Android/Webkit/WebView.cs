@@ -1,7 +1,8 @@
 // Stand-in for Android.Webkit (Mono.Android): a WebView that records every URL or data it loads
-// (Loads, Url; LoadData's data read as a data URL's text) and calls its WebViewClient on the looper with each URL as a phone's does:
-// OnPageStarted, OnLoadResource, OnPageFinished, or OnReceivedError and OnPageFinished when the
-// device's network is off (http and https) or an asset is missing. Nothing is fetched. What a page
+// (Loads, Url; LoadData's data read as a data URL's text) and calls its WebViewClient on the
+// looper with each URL as a phone's does: OnPageStarted, OnLoadResource, OnPageFinished, or
+// OnReceivedError and OnPageFinished when the device's network is off (http and https) or an
+// asset is missing. Nothing is fetched. What a page
 // itself does is played by the device: NavigateFromPage (a link or redirect:
 // ShouldOverrideUrlLoading first), LoadResourceFromPage, ShowFileChooserFromPage
 // (WebChromeClient.OnShowFileChooser with an IValueCallback whose answer the screen shows) and
