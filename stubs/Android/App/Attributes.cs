@@ -32,7 +32,7 @@ namespace Android.App
 
 namespace Android
 {
-    /// <summary>Stand-in of Android.Manifest: the permission names 006 asks for.</summary>
+    /// <summary>Stand-in of Android.Manifest: the permission names the app asks for.</summary>
     public static class Manifest
     {
         public static class Permission

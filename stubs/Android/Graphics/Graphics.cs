@@ -1,6 +1,6 @@
 // Stand-in for Android.Graphics and Android.Graphics.Drawables (Mono.Android): Color, Bitmap
 // (size and a description; pixels only when made from pixels, as the QR writer does), BitmapFactory
-// (reads the size from PNG/JPEG/GIF headers), Typeface and the drawables 006 creates. Nothing is
+// (reads the size from PNG/JPEG/GIF headers), Typeface and the drawables the app creates. Nothing is
 // drawn.
 using System;
 using System.Globalization;

@@ -9,7 +9,7 @@
 //   with the same state. While the app runs, HOME points at <data>/files, as the Personal folder
 //   of a phone's app is its files folder. The resources are the app's type named Resource and the
 //   Resources/ and Assets/ folders of the project holding <AppAssemblyName>.csproj, found upwards
-//   from the app assembly or the current folder (006_VelreRenDroid/ in this repo).
+//   from the app assembly or the current folder (VelreRen.Droid/ in this repo).
 // Stop() finishes every activity and forgets the app; Launch calls it when an app is running.
 //
 // Input (each does what the user's finger would, then runs the looper until idle and returns

@@ -1,5 +1,5 @@
 // Stand-in for Java.Lang (Mono.Android): Object as the base of the bound types, String and
-// ICharSequence for formatted text, Class and Reflect.Field as far as 006's
+// ICharSequence for formatted text, Class and Reflect.Field as far as the app's
 // BottomNavigationViewUtils reflects on them, and the exceptions the stand-in throws.
 using System;
 using System.Collections.Generic;
