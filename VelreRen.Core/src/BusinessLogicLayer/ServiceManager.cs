@@ -47,10 +47,10 @@ namespace BusinessLogicLayer
                 try
                 {
                     List<RequisitionItem> jsonResponseObject = new List<RequisitionItem>();
-                    var featureResponse = await serviceManager.GetServiceResponse(RequestType.requisitions);
-                    if (!string.IsNullOrEmpty(featureResponse))
+                    var serviceResponse = await serviceManager.GetServiceResponse(RequestType.requisitions);
+                    if (!string.IsNullOrEmpty(serviceResponse))
                     {
-                        var response = JsonConvert.DeserializeObject<RequisitionResponse>(featureResponse);
+                        var response = JsonConvert.DeserializeObject<RequisitionResponse>(serviceResponse);
                         if (response != null && response.Requisitions != null)
                         {
                             jsonResponseObject = Convert(response.Requisitions);
@@ -90,10 +90,10 @@ namespace BusinessLogicLayer
                 try
                 {
                     List<RequisitionField> jsonResponseObject = new List<RequisitionField>();
-                    var featureResponse = await serviceManager.GetServiceResponse(RequestType.organizations);
-                    if (!string.IsNullOrEmpty(featureResponse))
+                    var serviceResponse = await serviceManager.GetServiceResponse(RequestType.organizations);
+                    if (!string.IsNullOrEmpty(serviceResponse))
                     {
-                        var response = JsonConvert.DeserializeObject<OrganizationsResponse>(featureResponse);
+                        var response = JsonConvert.DeserializeObject<OrganizationsResponse>(serviceResponse);
                         if (response != null)
                         {
                             jsonResponseObject = response.Organizations;
@@ -124,13 +124,13 @@ namespace BusinessLogicLayer
                 try
                 {
                     List<RequisitionField> jsonResponseObject = new List<RequisitionField>();
-                    var featureResponse = await serviceManager.GetServiceResponse(RequestType.jobfields);
-                    if (!string.IsNullOrEmpty(featureResponse))
+                    var serviceResponse = await serviceManager.GetServiceResponse(RequestType.jobfields);
+                    if (!string.IsNullOrEmpty(serviceResponse))
                     {
                         // Field data is read through OrganizationsResponse, so the fields endpoint
                         // has to return its list under the same property name as the organizations
                         // endpoint.
-                        var response = JsonConvert.DeserializeObject<OrganizationsResponse>(featureResponse);
+                        var response = JsonConvert.DeserializeObject<OrganizationsResponse>(serviceResponse);
                         if (response != null)
                         {
                             jsonResponseObject = response.Organizations;
@@ -353,8 +353,8 @@ namespace BusinessLogicLayer
         {
             try
             {
-                var linq = JObject.Parse(json);
-                return linq[attributeName].ToString();
+                var jsonObject = JObject.Parse(json);
+                return jsonObject[attributeName].ToString();
             }
             catch
             {

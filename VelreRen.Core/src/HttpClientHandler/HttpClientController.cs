@@ -89,7 +89,7 @@ namespace HttpClientHandler
                 var clientIdEncoded = WebUtility.UrlEncode(ClientId);
                 var clientSecretEncoded = WebUtility.UrlEncode(ClientSecret);
 
-                string autho = Base64Encode(string.Format("{0}:{1}", clientIdEncoded, clientSecretEncoded));
+                string encodedCredentials = Base64Encode(string.Format("{0}:{1}", clientIdEncoded, clientSecretEncoded));
                 HttpRequestMessage message = new HttpRequestMessage()
                 {
                     Method = HttpMethod.Post,
@@ -98,7 +98,7 @@ namespace HttpClientHandler
                 };
 
                 message.Content.Headers.ContentType = new MediaTypeWithQualityHeaderValue("application/x-www-form-urlencoded") { CharSet = "UTF-8" };
-                message.Headers.TryAddWithoutValidation("Authorization", string.Format("Basic {0}", autho));
+                message.Headers.TryAddWithoutValidation("Authorization", string.Format("Basic {0}", encodedCredentials));
 
                 HttpClient client = new HttpClient();
                 var responseResult = await client.SendAsync(message);

@@ -224,8 +224,8 @@ namespace AppBussinessEntities.Model
             set
             {
                 this.forPeopleOfDetermination = value;
-                List<RequisitionField> jobLevel = new List<RequisitionField> { this.GetRequisitionField(value) };
-                this.SpecialNeeds = jobLevel;
+                List<RequisitionField> specialNeedsList = new List<RequisitionField> { this.GetRequisitionField(value) };
+                this.SpecialNeeds = specialNeedsList;
             }
         }
     }

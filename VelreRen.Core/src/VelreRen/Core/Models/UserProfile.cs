@@ -89,7 +89,7 @@ namespace VelreRen.Core.Models
 					activeJob.JobTitle = lastJob.FirstOrDefault(x => x.Key == "Job Function").Value;
 					// Matching is case-insensitive only on "yes"; any other value, including "no",
 					// gives false, and a null value throws.
-					activeJob.IsCurrentJob = lastJob.FirstOrDefault(x => x.Key == "Current Job").Value.ToLower() == "yes" ? true : false;
+					activeJob.IsCurrentJob = lastJob.FirstOrDefault(x => x.Key == "Current Job").Value.ToLower() == "yes";
 					activeJob.BeginDate = lastJob.FirstOrDefault(x => x.Key == "Start Date").Value;
 					activeJob.EndDate = lastJob.FirstOrDefault(x => x.Key == "End Date").Value;
 					activeJob.Achievements = lastJob.FirstOrDefault(x => x.Key == "Achievements").Value;
