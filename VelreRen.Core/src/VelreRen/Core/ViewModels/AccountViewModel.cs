@@ -160,12 +160,12 @@ namespace VelreRen.Core.ViewModels
         {
             get
             {
-                cancelCommand ??= new MvxCommand(OnCancelCommanddExecuted);
+                cancelCommand ??= new MvxCommand(OnCancelCommandExecuted);
                 return cancelCommand;
             }
         }
 
-        private async void OnCancelCommanddExecuted()
+        private async void OnCancelCommandExecuted()
         {
             await NavigationServices.Close(this);
         }

@@ -85,7 +85,7 @@ namespace VelreRen.Core.ViewModels
             var selectedItem = (AdvancePickerTemplate)parameter;
             if (AdvancePickerParam.PickerSelectionType == AdvancePickerSelectionType.Multiple)
             {
-                var GroupItemsTmp = groupItems.Select(x =>
+                GroupItems = groupItems.Select(x =>
                 {
                     if (x.Id == selectedItem.Id)
                     {
@@ -93,12 +93,11 @@ namespace VelreRen.Core.ViewModels
                     }
                     return x;
                 }).ToList();
-                GroupItems = GroupItemsTmp;
 
             }
             else if (AdvancePickerParam.PickerSelectionType == AdvancePickerSelectionType.Single)
             {
-                var GroupItemsTmp = groupItems.Select(x =>
+                GroupItems = groupItems.Select(x =>
                 {
                     if (x.Id == selectedItem.Id)
                     {
@@ -110,7 +109,6 @@ namespace VelreRen.Core.ViewModels
                     }
                     return x;
                 }).ToList();
-                GroupItems = GroupItemsTmp;
             }
         }
         /// <summary>
@@ -119,8 +117,8 @@ namespace VelreRen.Core.ViewModels
         /// </summary>
         public async void SubmitCommandExecuted()
         {
-            var selectedItem = AllGroupItems.Where(x => x.IsSelected == true).ToList();
-            var selectedRecord = Convert(selectedItem);
+            var selectedItems = AllGroupItems.Where(x => x.IsSelected).ToList();
+            var selectedRecord = Convert(selectedItems);
             switch (AdvancePickerParam.PropertyName)
             {
                 case FilterPropertyType.Organization:
@@ -193,11 +191,11 @@ namespace VelreRen.Core.ViewModels
 			{
                 return filteredValuesTemplate;
 			}
-            var HotJob = requisitionItems.Count(x => x.HotJob == true);
+            var hotJobCount = requisitionItems.Count(x => x.HotJob);
             // Every item that is not flagged counts as no, including a null flag; for example 10
             // openings with 3 flagged give yes (3) and no (7).
-            var NoHotJob = requisitionItems.Count - HotJob;
-            var title = $"{this["NoAction"]} ({NoHotJob})";
+            var otherJobCount = requisitionItems.Count - hotJobCount;
+            var title = $"{this["NoAction"]} ({otherJobCount})";
             var isSelected = filteredFilter.Exists(x => x.Number == "2");
             filteredValuesTemplate.Add(new AdvancePickerTemplate()
             {
@@ -207,7 +205,7 @@ namespace VelreRen.Core.ViewModels
                 Id = "2"
             });
 
-            title = $"{this["YesAction"]} ({HotJob})";
+            title = $"{this["YesAction"]} ({hotJobCount})";
             isSelected = filteredFilter.Exists(x => x.Number == "1");
             filteredValuesTemplate.Add(new AdvancePickerTemplate()
             {

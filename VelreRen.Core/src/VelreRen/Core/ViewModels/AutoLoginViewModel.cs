@@ -21,9 +21,9 @@ namespace VelreRen.Core.ViewModels
         public override void Prepare()
         {
             PageTitle = this["Login"];
-            string tmpstr = Uri.UnescapeDataString((string)NavigationParameter);
+            string url = Uri.UnescapeDataString((string)NavigationParameter);
             ServiceUrl = (string)NavigationParameter;
-            var parameters = UtilityMethods.DecodeQueryParameters(new Uri(tmpstr));
+            var parameters = UtilityMethods.DecodeQueryParameters(new Uri(url));
             // Throws if the URL lacks a redirectionURI query parameter.
             RedirectUrl = parameters["redirectionURI"];
 

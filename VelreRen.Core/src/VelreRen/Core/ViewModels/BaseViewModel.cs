@@ -404,7 +404,7 @@ namespace VelreRen.Core.ViewModels
         /// </summary>
         public async Task<bool> LoginConfirmation()
         {
-            var selectedValue = await MessageDialog.ShowAppDialog(this["ALERT_MSG_YOUR_ARE_NOT_LOGGED_IN"], this["AlertTitle"], this["OKAction"], false);
+            await MessageDialog.ShowAppDialog(this["ALERT_MSG_YOUR_ARE_NOT_LOGGED_IN"], this["AlertTitle"], this["OKAction"], false);
             NavigationParameter = null;
             return true;
         }

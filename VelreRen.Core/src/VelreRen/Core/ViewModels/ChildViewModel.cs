@@ -87,11 +87,11 @@ namespace VelreRen.Core.ViewModels
             string jobDetail = string.Empty;
             try
             {
-                var dic = AppHelper.UtilityMethods.DecodeQueryParameters(new Uri(url));
+                var queryParameters = AppHelper.UtilityMethods.DecodeQueryParameters(new Uri(url));
                 // The dictionary indexer throws when the key is absent, and the catch below
                 // handles that.
-                string oAuthToken = dic["oauth_token"];
-                string oAuthVerifier = dic["oauth_verifier"];
+                string oAuthToken = queryParameters["oauth_token"];
+                string oAuthVerifier = queryParameters["oauth_verifier"];
                 jobDetail = ServicesConfigurations.LinkedinApplyJob(NavigatedMenu.Number, oAuthToken, oAuthVerifier);
 
             }

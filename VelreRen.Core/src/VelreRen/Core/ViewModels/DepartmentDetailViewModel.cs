@@ -87,9 +87,9 @@ namespace VelreRen.Core.ViewModels
         {
             // Clears the previous filter before showing this employer's jobs.
             SharedData.FilterRequisition = new RequisitionFilter();
-            var category = ApplicationLanguage.IsRTL ? DepartmentItem.EmployerNameArabic : DepartmentItem.EmployerName;
+            var employerName = ApplicationLanguage.IsRTL ? DepartmentItem.EmployerNameArabic : DepartmentItem.EmployerName;
             // Filters jobs by employer, using the Taleo reference as the job list's Number.
-            MenuModel model = new MenuModel { Title = category, MainCategoriesType = MainCategoriesType.Employers ,Number =DepartmentItem.TaleoReferenceNo};
+            MenuModel model = new MenuModel { Title = employerName, MainCategoriesType = MainCategoriesType.Employers ,Number =DepartmentItem.TaleoReferenceNo};
             await NavigationServices.Navigate<JobsViewModel, MenuModel>(model);
         }
 

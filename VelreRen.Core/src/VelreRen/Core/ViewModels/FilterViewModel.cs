@@ -178,49 +178,49 @@ namespace VelreRen.Core.ViewModels
         private async void OnSelectedCommandExecute(object param)
         {
             var filter = (KeyValuePair<string, string>)param;
-            var operation = new AdvancePickerParam { Title = this[filter.Key] };
+            var pickerParam = new AdvancePickerParam { Title = this[filter.Key] };
             // A key with no case leaves PropertyName at its default, yet the picker still opens,
             // so new FilterList keys need a matching case here.
             switch (filter.Key)
             {
                 case "Employers":
-                    operation.PropertyName = FilterPropertyType.Organization;
+                    pickerParam.PropertyName = FilterPropertyType.Organization;
                     break;
                 case "JobField":
-                    operation.PropertyName = FilterPropertyType.JobField;
+                    pickerParam.PropertyName = FilterPropertyType.JobField;
                     break;
                 case "EducationLevel":
-                    operation.PropertyName = FilterPropertyType.EducationLevel;
+                    pickerParam.PropertyName = FilterPropertyType.EducationLevel;
                     break;
                 case "JobType":
-                    operation.PropertyName = FilterPropertyType.JobType;
+                    pickerParam.PropertyName = FilterPropertyType.JobType;
                     break;
                 case "ScheduleTime":
-                    operation.PropertyName = FilterPropertyType.JobSchedule;
+                    pickerParam.PropertyName = FilterPropertyType.JobSchedule;
                     break;
                 case "MonthlySalary":
-                    operation.PropertyName = FilterPropertyType.Salary;
+                    pickerParam.PropertyName = FilterPropertyType.Salary;
                     break;
                 case "ContractType":
-                    operation.PropertyName = FilterPropertyType.EmployeeStatus;
+                    pickerParam.PropertyName = FilterPropertyType.EmployeeStatus;
                     break;
                 case "JobLevel":
-                    operation.PropertyName = FilterPropertyType.JobLevel;
+                    pickerParam.PropertyName = FilterPropertyType.JobLevel;
                     break;
                 case "RequiredNationality":
-                    operation.PropertyName = FilterPropertyType.RequiredNationality;
+                    pickerParam.PropertyName = FilterPropertyType.RequiredNationality;
                     break;
                 case "SpecialNeeds":
-                    operation.PropertyName = FilterPropertyType.SpecialNeeds;
+                    pickerParam.PropertyName = FilterPropertyType.SpecialNeeds;
                     break;
                 case "FeaturedJobs":
-                    operation.PropertyName = FilterPropertyType.FeaturedJobs;
+                    pickerParam.PropertyName = FilterPropertyType.FeaturedJobs;
                     break;
                 case "HotJobs":
-                    operation.PropertyName = FilterPropertyType.HotJobs;
+                    pickerParam.PropertyName = FilterPropertyType.HotJobs;
                     break;
             }
-            await NavigationServices.Navigate<AdvancePickerViewModel, AdvancePickerParam>(operation);
+            await NavigationServices.Navigate<AdvancePickerViewModel, AdvancePickerParam>(pickerParam);
         }
 
         private IMvxCommand cancelCommand;

@@ -128,7 +128,7 @@ namespace VelreRen.Core.ViewModels
         /// Hot-job filter: "1" in the list selects hot jobs and "2" selects the rest. An empty list
         /// matches both, and a list holding both values matches every item.
         /// </summary>
-        bool Exists(List<RequisitionField> requisitionFields, bool HotJob)
+        bool Exists(List<RequisitionField> requisitionFields, bool hotJob)
         {
             bool ret = false;
             try
@@ -140,7 +140,7 @@ namespace VelreRen.Core.ViewModels
                 else
                 {
                     IsFilterApplied = true;
-                    if (HotJob)
+                    if (hotJob)
                     {
                         ret = requisitionFields.Exists(x => x.Number == "1");
                     }
@@ -325,11 +325,11 @@ namespace VelreRen.Core.ViewModels
         /// </summary>
         public void UpdateRequisitionList(List<RequisitionItem> requisitionList)
         {
-            foreach (RequisitionItem RequisitionItem in requisitionList)
+            foreach (RequisitionItem requisitionItem in requisitionList)
             {
-                if (!jobRequisitionList.Contains(RequisitionItem))
+                if (!jobRequisitionList.Contains(requisitionItem))
                 {
-                    jobRequisitionList.Add(RequisitionItem);
+                    jobRequisitionList.Add(requisitionItem);
                 }
             }
         }

@@ -61,9 +61,9 @@ namespace VelreRen.Core.ViewModels
             string profileUrl = string.Empty;
             try
             {
-                var info = UtilityMethods.DecodeQueryParameters(new Uri(url));
-                string token = info["oauth_token"];
-                string verifier = info["oauth_verifier"];
+                var queryParameters = UtilityMethods.DecodeQueryParameters(new Uri(url));
+                string token = queryParameters["oauth_token"];
+                string verifier = queryParameters["oauth_verifier"];
                 profileUrl = ServicesConfigurations.LinkedinProfile(token, verifier);
             }
             catch (Exception)
@@ -76,11 +76,11 @@ namespace VelreRen.Core.ViewModels
         {
             // Replacing '#' with '&' lets values after the fragment marker parse as query
             // parameters. For example, "...?a=1#jobid=42" becomes "...?a=1&jobid=42".
-            var jobModelData = new Uri(url.Replace("#", "&"));
-            var jobId = HttpUtility.ParseQueryString(jobModelData.Query).Get("jobid");
+            var jobUri = new Uri(url.Replace("#", "&"));
+            var jobId = HttpUtility.ParseQueryString(jobUri.Query).Get("jobid");
             // The argument is true only when the current language differs from the language of the
             // last fetch.
-            var result = await serviceManager.GetJobList(!(ApplicationLanguage.CurrentLanguage == SharedData.LastFetchAPILanguage));
+            var result = await serviceManager.GetJobList(ApplicationLanguage.CurrentLanguage != SharedData.LastFetchAPILanguage);
             if (result != null)
             {
                 // Takes the first job whose ContestNumber equals the jobid value; a link to a job

@@ -79,9 +79,9 @@ namespace VelreRen.Core.ViewModels.Android
         {
             // Replacing '#' with '&' lets values after the fragment marker parse as query
             // parameters.
-            var jobModelData = new Uri(url.Replace("#", "&"));
-            var jobId = HttpUtility.ParseQueryString(jobModelData.Query).Get("jobid");
-            var result = await serviceManager.GetJobList(!(ApplicationLanguage.CurrentLanguage == SharedData.LastFetchAPILanguage));
+            var jobUri = new Uri(url.Replace("#", "&"));
+            var jobId = HttpUtility.ParseQueryString(jobUri.Query).Get("jobid");
+            var result = await serviceManager.GetJobList(ApplicationLanguage.CurrentLanguage != SharedData.LastFetchAPILanguage);
             if (result != null)
             {
                 var jobItem = result.FirstOrDefault(x => x.ContestNumber == jobId);
