@@ -22,8 +22,8 @@ namespace VelreRen.Droid.Converters
             // Non-string values pass through unchanged.
             if (value is string)
             {
-                var isEnglist = UtilityMethods.IsEnglish(value.ToString());
-                if (isEnglist)
+                var isEnglish = UtilityMethods.IsEnglish(value.ToString());
+                if (isEnglish)
                 {
                     var applicationLanguage = Mvx.IoCProvider.Resolve<IApplicationLanguage>();
                     if (applicationLanguage.IsRTL)

@@ -9,11 +9,11 @@ namespace VelreRen.Droid.Converters
     /// </summary>
     public class TextLanguageValueConverter : MvxValueConverter<string, string>
     {
-        protected override string Convert(string fontName, Type targetType, object
+        protected override string Convert(string key, Type targetType, object
             parameter, System.Globalization.CultureInfo culture)
         {
             var applicationLanguage = Mvx.IoCProvider.Resolve<VelreRen.Core.Manager.IApplicationLanguage>();
-            return applicationLanguage.GetText(fontName);
+            return applicationLanguage.GetText(key);
         }
     }
 }

@@ -23,8 +23,8 @@ namespace VelreRen.Droid.Helper
         {
             try
             {
-                string[] array = url.Split("/".ToCharArray(), StringSplitOptions.RemoveEmptyEntries);
-                return array.LastOrDefault();
+                string[] segments = url.Split("/".ToCharArray(), StringSplitOptions.RemoveEmptyEntries);
+                return segments.LastOrDefault();
             }
             catch (Exception)
             {
@@ -40,9 +40,9 @@ namespace VelreRen.Droid.Helper
         {
             try
             {
-                string[] array = url.Split("/".ToCharArray(), StringSplitOptions.RemoveEmptyEntries);
-                var servicetype = array.LastOrDefault();
-                if (servicetype.Contains("mq"))
+                string[] segments = url.Split("/".ToCharArray(), StringSplitOptions.RemoveEmptyEntries);
+                var lastSegment = segments.LastOrDefault();
+                if (lastSegment.Contains("mq"))
                 {
                     return "Medium";
                 }
@@ -62,9 +62,7 @@ namespace VelreRen.Droid.Helper
         public static async Task<string> CreateFileAndSaved(string url)
         {
             string name = GetNameFromUrl(url);
-            byte[] data;
-            byte[] array = await DownloadByteArray(url);
-            data = array;
+            byte[] data = await DownloadByteArray(url);
             return PCLCreateFile(url, data);
         }
 
@@ -72,23 +70,23 @@ namespace VelreRen.Droid.Helper
         {
             var fileStore = MvvmCross.Mvx.IoCProvider.Resolve<IMvxFileStore>();
             var directoryPath = System.Environment.GetFolderPath(System.Environment.SpecialFolder.Personal);
-            string str = Path.Combine(directoryPath, "VelreRen");
+            string rootFolder = Path.Combine(directoryPath, "VelreRen");
             //Create new Directory 
-            if (!fileStore.FolderExists(str))
+            if (!fileStore.FolderExists(rootFolder))
             {
-                Directory.CreateDirectory(str);
+                Directory.CreateDirectory(rootFolder);
             }
             // A subfolder is created per type, but the path below is built from the root folder,
             // so files land beside the type folders.
             var fileType = GetTypeFromUrl(path);
-            string str2 = Path.Combine(str, fileType);
+            string typeFolder = Path.Combine(rootFolder, fileType);
             //Create New Directory
-            if (!fileStore.FolderExists(str2))
+            if (!fileStore.FolderExists(typeFolder))
             {
-                Directory.CreateDirectory(str2);
+                Directory.CreateDirectory(typeFolder);
             }
             var fileName = GetNameFromUrl(path);
-            var filePath = fileStore.PathCombine(str, fileName);
+            var filePath = fileStore.PathCombine(rootFolder, fileName);
             return filePath;
         }
 
@@ -142,19 +140,17 @@ namespace VelreRen.Droid.Helper
         /// </summary>
         public static async Task<byte[]> DownloadByteArray(string url)
         {
-            byte[] array;
+            byte[] data;
             try
             {
                 HttpClient httpClient = new HttpClient();
-                Task<byte[]> byteArrayAsync = httpClient.GetByteArrayAsync(url);
-                byte[] array2 = await byteArrayAsync;
-                array = array2;
+                data = await httpClient.GetByteArrayAsync(url);
             }
             catch (Exception)
             {
                 return null;
             }
-            return array;
+            return data;
         }
     }
 }

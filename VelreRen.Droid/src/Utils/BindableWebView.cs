@@ -48,10 +48,10 @@ namespace VelreRen.Droid.Utils
             {
                 if (string.IsNullOrEmpty(value))
                     return;
-                var applicationManager = MvxIoCProvider.Instance.Resolve<IApplicationLanguage>();
+                var applicationLanguage = MvxIoCProvider.Instance.Resolve<IApplicationLanguage>();
                 _text = value;
                 string htmlText = "";
-                if (applicationManager.IsRTL)
+                if (applicationLanguage.IsRTL)
                 {
                     htmlText = "<html><body dir=\"rtl\"; style=\"text-align:justify;\">";
                     htmlText += _text;

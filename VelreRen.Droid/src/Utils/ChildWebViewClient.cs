@@ -108,8 +108,8 @@ namespace VelreRen.Droid.Utils
             }
             else if (url.Contains("linkedInAuthorizationRedirect.jsf"))
             {
-                var ur1 = ViewModel.LinkedinApplyJob(url);
-                view.LoadUrl(ur1);
+                var applyJobUrl = ViewModel.LinkedinApplyJob(url);
+                view.LoadUrl(applyJobUrl);
                 ViewModel.ProgressBarVisibility = true;
                 ViewModel.WebViewVisibility = false;
                 return;

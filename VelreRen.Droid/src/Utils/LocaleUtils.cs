@@ -18,7 +18,7 @@ namespace VelreRen.Droid.Utils
             sLocale = locale;
             if (sLocale != null)
             {
-                Locale.Default = (sLocale);
+                Locale.Default = sLocale;
             }
         }
 

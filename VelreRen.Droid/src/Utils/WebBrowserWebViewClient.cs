@@ -82,8 +82,8 @@ namespace VelreRen.Droid.Utils
             // stays hidden until it loads.
             if (url.Contains("linkedInAuthorizationRedirect.jsf"))
             {
-                var ur1 = ViewModel.LinkedinProfile(url);
-                view.LoadUrl(ur1);
+                var profileUrl = ViewModel.LinkedinProfile(url);
+                view.LoadUrl(profileUrl);
                 ViewModel.ProgressBarVisibility = true;
                 ViewModel.WebViewVisibility = false;
                 return;

@@ -52,8 +52,7 @@ namespace Playground.iOS.Converters
             else
             {
                 // Older than six days shows the date. MMM uses the current culture's month names.
-                var format = "{0:dd MMM yyyy}";
-                result = string.Format(format, (dateTime));
+                result = string.Format("{0:dd MMM yyyy}", dateTime);
             }
 
             return result;

@@ -50,9 +50,9 @@ namespace Playground.Droid.Views.Fragments
                 var layoutManager = new LinearLayoutManager(this.Activity, LinearLayoutManager.Vertical, false);
                 recyclerView.SetLayoutManager(layoutManager);
             }
-            Android.Support.V7.Widget.SearchView s = root.FindViewById<Android.Support.V7.Widget.SearchView>(Resource.Id.searchview);
+            Android.Support.V7.Widget.SearchView searchView = root.FindViewById<Android.Support.V7.Widget.SearchView>(Resource.Id.searchview);
             // Capitalises the first letter of each sentence typed into the search box.
-            s.InputType = (int)(Android.Text.InputTypes.ClassText | Android.Text.InputTypes.TextFlagCapSentences);
+            searchView.InputType = (int)(Android.Text.InputTypes.ClassText | Android.Text.InputTypes.TextFlagCapSentences);
             // Must be assigned before the handler below can call ShowFilterIcon.
             ivBtnFilter= root.FindViewById<ImageView>(Resource.Id.ivFilter);
             ViewModel.PropertyChanged -= ViewModel_PropertyChanged;
