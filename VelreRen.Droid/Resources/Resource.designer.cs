@@ -12,27 +12,19 @@ namespace VelreRen.Droid
             public const int animate_slide_left_exit = 0x7f010002;
             public const int animate_slide_up_enter = 0x7f010003;
             public const int animate_slide_up_exit = 0x7f010004;
-            // enter and pop enter of AccountView and ProfileView (2130771984)
             public const int fade_in = 0x7f010010;
-            // exit and pop exit of AccountView and ProfileView (2130771985)
             public const int fade_out = 0x7f010011;
             public const int fadein = 0x7f010012;
             public const int fadeout = 0x7f010013;
-            // enter of DepartmentDetailView, JobDetailView, WebBrowserView (2130771989)
             public const int slide_in_left = 0x7f010015;
-            // pop enter of DepartmentDetailView, JobDetailView, WebBrowserView (2130771990)
             public const int slide_in_right = 0x7f010016;
-            // exit of DepartmentDetailView, JobDetailView, WebBrowserView (2130771993)
             public const int slide_out_left = 0x7f010019;
-            // pop exit of DepartmentDetailView, JobDetailView, WebBrowserView (2130771994)
             public const int slide_out_right = 0x7f01001a;
         }
 
         public partial class Color
         {
-            // DepartmentDetailView, careers button without jobs (2131099715)
             public const int btnCareersDisabled = 0x7f060043;
-            // DepartmentDetailView, careers button with jobs (2131099694)
             public const int btnCareersEnabled = 0x7f06002e;
             public const int loaderbackgoundcolor = 0x7f060000;
             public const int progressShadow = 0x7f060001;
@@ -48,9 +40,7 @@ namespace VelreRen.Droid
             public const int DC_language = 0x7f080005;
             public const int DcBackButton = 0x7f080006;
             public const int DcBackButtonEng = 0x7f080007;
-            // ProfileView.OnSwipeLeft (2131230845)
             public const int DcCarousalArrow = 0x7f08007d;
-            // ProfileView.OnSwipeRight (2131230883)
             public const int DcCarousalArrowLeft = 0x7f0800a3;
             public const int DCUrgentNeeds = 0x7f080008;
             public const int Determination_People_Icon = 0x7f080009;
@@ -161,7 +151,6 @@ namespace VelreRen.Droid
             public const int fragment_jobdetails = 0x7f0c0002;
             public const int fragment_jobdetails_summary = 0x7f0c0003;
             public const int fragment_profile = 0x7f0c0004;
-            // SubmissionView and ReferralsView FragmentId (2131492930)
             public const int fragment_webview = 0x7f0c0042;
             public const int item_category = 0x7f0c0005;
             public const int item_contactus = 0x7f0c0006;

@@ -33,8 +33,8 @@ namespace VelreRen.Droid.Views.Activities
             InputMethodManager inputMethodManager = (InputMethodManager)this.GetSystemService(Android.Content.Context.InputMethodService);
             inputMethodManager.HideSoftInputFromWindow(search_view.WindowToken, 0);
             this.Window.SetFlags(Android.Views.WindowManagerFlags.LayoutNoLimits, Android.Views.WindowManagerFlags.LayoutNoLimits);
-            ImageView btnCancelBlock = FindViewById<ImageView>(Resource.Id.menubtn);
-            btnCancelBlock.Visibility = ViewStates.Visible;
+            ImageView imgBack = FindViewById<ImageView>(Resource.Id.menubtn);
+            imgBack.Visibility = ViewStates.Visible;
             search_view.InputType = (int)Android.Text.InputTypes.TextFlagCapSentences;
         }
 

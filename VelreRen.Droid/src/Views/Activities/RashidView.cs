@@ -44,7 +44,7 @@ namespace VelreRen.Droid.Views.Activities
             base.OnCreate(savedInstanceState);
             SetContentView(Resource.Layout.RashidView);
             OverridePendingTransition(Resource.Animation.fadein, Resource.Animation.fadeout);
-            if ((int)Android.OS.Build.VERSION.SdkInt >= 23)
+            if (Android.OS.Build.VERSION.SdkInt >= BuildVersionCodes.M)
             {
                 if (ContextCompat.CheckSelfPermission(this, Manifest.Permission.RecordAudio) == Permission.Granted)
                 { LoadWebView(); }
@@ -86,7 +86,7 @@ namespace VelreRen.Droid.Views.Activities
             var webViewLoader = FindViewById<WebView>(Resource.Id.webViewLoader);
             if (webViewLoader != null)
             {
-                webViewLoader.SetBackgroundColor(new Color((ContextCompat.GetColor(this, Resource.Color.progressShadow))));
+                webViewLoader.SetBackgroundColor(new Color(ContextCompat.GetColor(this, Resource.Color.progressShadow)));
                 webViewLoader.LoadUrl("file:///android_asset/image_loader.html");
             }
             mWebView = FindViewById<WebView>(Resource.Id.mWebView);

@@ -42,11 +42,10 @@ namespace VelreRen.Droid.Views.Activities
 			activity = this;
 			Window.SetFlags(WindowManagerFlags.LayoutNoLimits, WindowManagerFlags.LayoutNoLimits);
 			happinessFrame = FindViewById<FrameLayout>(Resource.Id.happiness_dialog_frame);
-			var orientation = Resources.Configuration;
 			AddBottomNavigation();
 			if (bundle == null)
 			{
-				base.ViewModel.Tab1Command.Execute();
+				ViewModel.Tab1Command.Execute();
 			}
 		}
 		private void AddBottomNavigation()
@@ -82,9 +81,8 @@ namespace VelreRen.Droid.Views.Activities
 			}
 
 			Java.Util.Locale locale = new Java.Util.Locale(localeString);
-			Java.Util.Locale.Default = (locale);
+			Java.Util.Locale.Default = locale;
 			var config = Resources.Configuration;
-			var dm = Resources.DisplayMetrics;
 			if ((int)Build.VERSION.SdkInt >= 17)
 			{
 				config.SetLocale(locale);
@@ -107,39 +105,39 @@ namespace VelreRen.Droid.Views.Activities
             {
 				if (e.Item.ItemId == Resource.Id.navigationHome)
 				{
-					if (base.ViewModel.Tab1Command != null && base.ViewModel.Tab1Command.CanExecute())
+					if (ViewModel.Tab1Command != null && ViewModel.Tab1Command.CanExecute())
 					{
-						base.ViewModel.Tab1Command.Execute();
+						ViewModel.Tab1Command.Execute();
 						handleHappinessMeter();
 					}
 
 				}
 				else if (e.Item.ItemId == Resource.Id.navigationMyJobs)
 				{
-					if (base.ViewModel.Tab2Command != null && base.ViewModel.Tab2Command.CanExecute())
+					if (ViewModel.Tab2Command != null && ViewModel.Tab2Command.CanExecute())
 					{
-						base.ViewModel.Tab2Command.Execute();
+						ViewModel.Tab2Command.Execute();
 						handleHappinessMeter();
 					}
 				}
 				else if (e.Item.ItemId == Resource.Id.navigationSearch)
 				{
-					if (base.ViewModel.Tab3Command != null && base.ViewModel.Tab3Command.CanExecute())
+					if (ViewModel.Tab3Command != null && ViewModel.Tab3Command.CanExecute())
 					{
-						base.ViewModel.Tab3Command.Execute();
+						ViewModel.Tab3Command.Execute();
 						handleHappinessMeter();
 					}
 				}
 				else if (e.Item.ItemId == Resource.Id.navigationHappiness)
 				{
-					if (base.ViewModel.Tab4Command != null && base.ViewModel.Tab4Command.CanExecute())
+					if (ViewModel.Tab4Command != null && ViewModel.Tab4Command.CanExecute())
 					{
 						if (!isHappinessMeterShown)
 						{
 							isHappinessMeterShown = true;
 							if (!isFragmentLoaded)
 							{
-								base.ViewModel.Tab4Command.Execute();
+								ViewModel.Tab4Command.Execute();
 								isFragmentLoaded = true;
 							}
 							else
@@ -158,9 +156,9 @@ namespace VelreRen.Droid.Views.Activities
 				}
 				else if (e.Item.ItemId == Resource.Id.navigationProfile)
 				{
-					if (base.ViewModel.Tab5Command != null && base.ViewModel.Tab5Command.CanExecute())
+					if (ViewModel.Tab5Command != null && ViewModel.Tab5Command.CanExecute())
 					{
-						base.ViewModel.Tab5Command.Execute();
+						ViewModel.Tab5Command.Execute();
 						handleHappinessMeter();
 					}
 				}
@@ -201,7 +199,7 @@ namespace VelreRen.Droid.Views.Activities
         {
 			if(SharedData.IsJobDetailsView && SharedData.IsFromRashid)
             {
-				base.ViewModel.CloseScreenCommand.Execute();
+				ViewModel.CloseScreenCommand.Execute();
             }
             else
             {

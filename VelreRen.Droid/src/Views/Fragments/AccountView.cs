@@ -22,7 +22,9 @@ namespace VelreRen.Droid.Views.Fragments
     /// <summary>
     /// Shown in the frameContainer of the TabsRootViewModel host and added to the back stack.
     /// </summary>
-    [MvxFragmentPresentation(typeof(TabsRootViewModel), Resource.Id.frameContainer, true, 2130771984, 2130771985, 2130771984, 2130771985)]
+    [MvxFragmentPresentation(typeof(TabsRootViewModel), Resource.Id.frameContainer, true,
+        Resource.Animation.fade_in, Resource.Animation.fade_out,
+        Resource.Animation.fade_in, Resource.Animation.fade_out)]
     [Register("AccountView")]
     public class AccountView : BaseFragment<AccountViewModel>
     {

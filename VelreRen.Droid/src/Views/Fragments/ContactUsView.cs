@@ -9,7 +9,9 @@ namespace VelreRen.Droid.Views.Fragments
     /// <summary>
     /// The contact channels; the layout binds the list and its item command.
     /// </summary>
-    [MvxFragmentPresentation(typeof(TabsRootViewModel), Resource.Id.frameContainer, true, 2130771989, 2130771993, 2130771990, 2130771994)]
+    [MvxFragmentPresentation(typeof(TabsRootViewModel), Resource.Id.frameContainer, true,
+        Resource.Animation.slide_in_left, Resource.Animation.slide_out_left,
+        Resource.Animation.slide_in_right, Resource.Animation.slide_out_right)]
     [Register("ContactUsView")]
     public class ContactUsView : BaseFragment<ContactUsViewModel>
     {

@@ -13,7 +13,9 @@ using Android.Webkit;
 
 namespace VelreRen.Droid.Views.Fragments
 {
-    [MvxFragmentPresentation(typeof(TabsRootViewModel), Resource.Id.frameContainer, true, 2130771989, 2130771993, 2130771990, 2130771994)]
+    [MvxFragmentPresentation(typeof(TabsRootViewModel), Resource.Id.frameContainer, true,
+        Resource.Animation.slide_in_left, Resource.Animation.slide_out_left,
+        Resource.Animation.slide_in_right, Resource.Animation.slide_out_right)]
     [Register("DepartmentDetailView")]
     public class DepartmentDetailView : BaseFragment<DepartmentDetailViewModel>
     {
@@ -52,11 +54,11 @@ namespace VelreRen.Droid.Views.Fragments
             // is enabled.
             if (ViewModel.IsCareersButtonEnabled)
             {
-                btnCareers.SetBackgroundResource(2131099694);
+                btnCareers.SetBackgroundResource(Resource.Color.btnCareersEnabled);
             }
             else
             {
-                btnCareers.SetBackgroundResource(2131099715);
+                btnCareers.SetBackgroundResource(Resource.Color.btnCareersDisabled);
             }
             return view;
         }

@@ -13,7 +13,9 @@ using Android.Support.V4.View;
 
 namespace VelreRen.Droid.Views.Fragments
 {
-    [MvxFragmentPresentation(typeof(TabsRootViewModel), Resource.Id.frameContainer, true, 2130771989, 2130771993, 2130771990, 2130771994)]
+    [MvxFragmentPresentation(typeof(TabsRootViewModel), Resource.Id.frameContainer, true,
+        Resource.Animation.slide_in_left, Resource.Animation.slide_out_left,
+        Resource.Animation.slide_in_right, Resource.Animation.slide_out_right)]
     [Register("JobDetailView")]
     public class JobDetailView : BaseFragment<JobDetailViewModel>
     {

@@ -42,8 +42,8 @@ namespace VelreRen.Droid.Views.Fragments
 
         public MvxBasePresentationAttribute PresentationAttribute(MvvmCross.ViewModels.MvxViewModelRequest request)
         {
-            IApplicationLanguage imgr = Mvx.IoCProvider.Resolve<IApplicationLanguage>();
-            string title = imgr.GetText("JobInformation");
+            IApplicationLanguage applicationLanguage = Mvx.IoCProvider.Resolve<IApplicationLanguage>();
+            string title = applicationLanguage.GetText("JobInformation");
          
 
             // IsCacheableFragment lets the presenter reuse this tab's fragment instance. The

@@ -45,8 +45,8 @@ namespace VelreRen.Droid.Views.Fragments
         public MvxBasePresentationAttribute PresentationAttribute(MvvmCross.ViewModels.MvxViewModelRequest request)
         {
             // The tab title is looked up in the current language each time a request is presented.
-            IApplicationLanguage imgr = Mvx.IoCProvider.Resolve<IApplicationLanguage>();
-            string title = imgr.GetText("JobDetails");
+            IApplicationLanguage applicationLanguage = Mvx.IoCProvider.Resolve<IApplicationLanguage>();
+            string title = applicationLanguage.GetText("JobDetails");
          
 
             return new MvxTabLayoutPresentationAttribute

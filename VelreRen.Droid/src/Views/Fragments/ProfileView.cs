@@ -15,7 +15,9 @@ using VelreRen.Droid.Helper;
 
 namespace VelreRen.Droid.Views.Fragments
 {
-    [MvxFragmentPresentation(typeof(TabsRootViewModel), Resource.Id.frameContainer, true, 2130771984, 2130771985, 2130771984, 2130771985)]
+    [MvxFragmentPresentation(typeof(TabsRootViewModel), Resource.Id.frameContainer, true,
+        Resource.Animation.fade_in, Resource.Animation.fade_out,
+        Resource.Animation.fade_in, Resource.Animation.fade_out)]
     [Register("ProfileView")]
     public class ProfileView : BaseFragment<ProfileViewModel>, OnSwipeListener
     {
@@ -75,14 +77,14 @@ namespace VelreRen.Droid.Views.Fragments
         public void OnSwipeLeft()
         {
             ViewModel.LoadData(true);
-            ivArrow.SetImageResource(2131230845);
+            ivArrow.SetImageResource(Resource.Drawable.DcCarousalArrow);
             displayQrCode();
         }
 
         public void OnSwipeRight()
         {
             ViewModel.LoadData(false);
-            ivArrow.SetImageResource(2131230883);
+            ivArrow.SetImageResource(Resource.Drawable.DcCarousalArrowLeft);
             displayQrCode();
         }
     }

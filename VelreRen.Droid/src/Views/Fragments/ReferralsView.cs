@@ -27,7 +27,7 @@ namespace VelreRen.Droid.Views.Fragments
     [Register("ReferralsView")]
     public class ReferralsView : BaseWebViewFragment<ReferralsViewModel>, IMvxOverridePresentationAttribute
     {
-        protected override int FragmentId => 2131492930;
+        protected override int FragmentId => Resource.Layout.fragment_webview;
 
 
         public override void OnCreate(Bundle savedInstanceState)
@@ -102,7 +102,7 @@ namespace VelreRen.Droid.Views.Fragments
                     ViewModel.WebViewVisibility = false;
                     // After confirmation the tab closes and the app returns home. The cast
                     // requires the host activity to be a TabsRootView.
-                    await ViewModel.LoginConfirmation();;
+                    await ViewModel.LoginConfirmation();
                     ViewModel.CloseCommand.Execute();
                     ((TabsRootView)this.Activity).setHomeFragment();
                 }
@@ -125,8 +125,8 @@ namespace VelreRen.Droid.Views.Fragments
 
         public MvxBasePresentationAttribute PresentationAttribute(MvvmCross.ViewModels.MvxViewModelRequest request)
         {
-            IApplicationLanguage imgr = Mvx.IoCProvider.Resolve<IApplicationLanguage>();
-            string title = imgr.GetText("Referrals");
+            IApplicationLanguage applicationLanguage = Mvx.IoCProvider.Resolve<IApplicationLanguage>();
+            string title = applicationLanguage.GetText("Referrals");
          
 
             return new MvxTabLayoutPresentationAttribute

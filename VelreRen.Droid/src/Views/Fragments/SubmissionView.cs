@@ -27,7 +27,7 @@ namespace VelreRen.Droid.Views.Fragments
     [Register("SubmissionView")]
     public class SubmissionView : BaseWebViewFragment<SubmissionViewModel>, IMvxOverridePresentationAttribute
     {
-        protected override int FragmentId => 2131492930;
+        protected override int FragmentId => Resource.Layout.fragment_webview;
 
 
         public override void OnCreate(Bundle savedInstanceState)
@@ -100,7 +100,7 @@ namespace VelreRen.Droid.Views.Fragments
                 ViewModel.WebViewVisibility = false;
                 // After confirmation the tab closes and the app returns home. The cast requires
                 // the host activity to be a TabsRootView.
-                await ViewModel.LoginConfirmation();;
+                await ViewModel.LoginConfirmation();
                 ViewModel.CloseCommand.Execute();
                 ((TabsRootView)this.Activity).setHomeFragment();
             }
@@ -113,8 +113,8 @@ namespace VelreRen.Droid.Views.Fragments
 
         public MvxBasePresentationAttribute PresentationAttribute(MvvmCross.ViewModels.MvxViewModelRequest request)
         {
-            IApplicationLanguage imgr = Mvx.IoCProvider.Resolve<IApplicationLanguage>();
-            string title = imgr.GetText("Submission");
+            IApplicationLanguage applicationLanguage = Mvx.IoCProvider.Resolve<IApplicationLanguage>();
+            string title = applicationLanguage.GetText("Submission");
          
             return new MvxTabLayoutPresentationAttribute
             {

@@ -37,7 +37,7 @@ namespace VelreRen.Droid.Views.Fragments
             };
 
             webView = view.FindViewById<WebView>(Resource.Id.webView);
-            webView.SetWebViewClient(new Tab4WebViewClient(base.ViewModel));
+            webView.SetWebViewClient(new Tab4WebViewClient(ViewModel));
             loadUrl = ViewModel.ServicesConfigurations.HappinessMeterUrl;
             loadUrl = ViewModel.ApplicationLanguage.IsRTL ? string.Format(loadUrl, "ar") : string.Format(loadUrl, "en");
             webView.LoadUrl(loadUrl);

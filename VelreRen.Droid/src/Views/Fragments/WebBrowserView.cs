@@ -18,7 +18,9 @@ using VelreRen.Droid.Utils;
 
 namespace VelreRen.Droid.Views.Fragments
 {
-    [MvxFragmentPresentation(typeof(TabsRootViewModel), Resource.Id.frameContainer, true, 2130771989, 2130771993, 2130771990, 2130771994)]
+    [MvxFragmentPresentation(typeof(TabsRootViewModel), Resource.Id.frameContainer, true,
+        Resource.Animation.slide_in_left, Resource.Animation.slide_out_left,
+        Resource.Animation.slide_in_right, Resource.Animation.slide_out_right)]
     [Register("WebBrowserView")]
     public class WebBrowserView : BaseWebViewFragment<WebBrowserViewModel>
     {
